@@ -1,0 +1,21 @@
+using GarsaLix.Properties;
+using System.Configuration;
+using GarsaLix.Text;
+
+namespace GarsaLix.Wpf.Properties
+{
+    public sealed class Settings
+    {
+        public Settings()
+        {
+        }
+
+        private void SettingChangingEventHandler(object sender, System.Configuration.SettingChangingEventArgs e)
+        {
+        }
+
+        private void SettingsSavingEventHandler(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace GarsaLix
+{
+    public enum StreetState
+    {
+        Mixed = -2,
+        PrePocket = -1,
+        /// <summary>
+        /// Pocket starts at 0, so the streets run 0 to 4 in dealing order, and the special states
+        /// are negative.
+        /// </summary>
+        Pocket,
+        Flop,
+        Turn,
+        River,
+        PostRiver,
+    }
+}

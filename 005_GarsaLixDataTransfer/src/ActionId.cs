@@ -1,0 +1,224 @@
+using System;
+
+namespace GarsaLix.DataTransfer
+{
+	/// <summary>
+	/// DataTransfer object for ActionId.
+	/// </summary>
+	[Serializable]
+	public class ActionId : ICloneable, IActionId
+	{
+		#region MappingNames
+
+		/// <summary>
+		/// Provides a strongly-typed container for the property mapping
+		/// names used by the <see cref="ActionId" />.
+		/// </summary>
+		public static class MappingNames
+		{
+			/// <summary>
+			/// Mapping name for PlayerId.
+			/// </summary>
+			public const string PlayerId = "PlayerId";
+			/// <summary>
+			/// Mapping name for Siteid.
+			/// </summary>
+			public const string Siteid = "Siteid";
+			/// <summary>
+			/// Mapping name for Handid.
+			/// </summary>
+			public const string Handid = "Handid";
+			/// <summary>
+			/// Mapping name for Playerid.
+			/// </summary>
+			public const string Playerid = "Playerid";
+		}
+
+		#endregion
+
+		#region PropertyNames
+
+		/// <summary>
+		/// Provides a strongly-typed container for the property names
+		/// used by the <see cref="ActionId" />.
+		/// </summary>
+		public static class PropertyNames
+		{
+			/// <summary>
+			/// Type-safe mapping name for PlayerId.
+			/// </summary>
+			public const string PlayerId = "PlayerId";
+			/// <summary>
+			/// Type-safe mapping name for Siteid.
+			/// </summary>
+			public const string Siteid = "Siteid";
+			/// <summary>
+			/// Type-safe mapping name for Handid.
+			/// </summary>
+			public const string Handid = "Handid";
+			/// <summary>
+			/// Type-safe mapping name for Playerid.
+			/// </summary>
+			public const string Playerid = "Playerid";
+		}
+
+		#endregion
+
+
+		/// <summary>
+		/// Site, hand, player and street together form the key; all four take part in Equals and
+		/// GetHashCode.
+		/// </summary>
+		protected int _siteid;					
+		protected long _handid;					
+		protected string _playerid;					
+		protected int _streetid;					
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="ActionId" /> class.
+		/// </summary>
+		public ActionId() {}
+
+		/// <summary>
+		/// Only the player is set; site, hand and street stay 0 until assigned.
+		/// </summary>
+		public ActionId(string pPlayerid)
+		{
+			_playerid = pPlayerid;
+		}
+
+        public ActionId(int pSiteid, long pHandid, string pPlayerid, int pStreetid)
+        {
+            _siteid = pSiteid;
+            _handid = pHandid;
+            _playerid = pPlayerid;
+            _streetid = pStreetid;
+        }
+
+		#region Persistant properties
+
+		/// <summary>
+		/// Changing a key field on an instance already placed in a set or dictionary changes its
+		/// hash and equality.
+		/// </summary>
+		public virtual int Siteid 
+		{
+			get 
+			{ 
+				return _siteid; 
+			}
+			set 
+			{ 
+				_siteid = value; 
+			}
+		}
+
+		public virtual long Handid 
+		{
+			get 
+			{ 
+				return _handid; 
+			}
+			set 
+			{ 
+				_handid = value; 
+			}
+		}
+
+		public virtual string Playerid 
+		{
+			get 
+			{ 
+				return _playerid; 
+			}
+			set 
+			{ 
+				_playerid = value; 
+			}
+		}
+
+		public virtual int Streetid 
+		{
+			get 
+			{ 
+				return _streetid; 
+			}
+			set 
+			{ 
+				_streetid = value; 
+			}
+		}
+		#endregion
+
+		#region System.Object Overrides
+
+		/// <summary>
+		/// Determines whether the specified <see cref="T:System.Object"/> is equal to the current <see cref="T:System.Object"/>.
+		/// </summary>
+		/// <param name="obj">The <see cref="T:System.Object"/> to compare with the current <see cref="T:System.Object"/>.</param>
+		/// <returns>
+		/// true if the specified <see cref="T:System.Object"/> is equal to the current <see cref="T:System.Object"/>; otherwise, false.
+		/// </returns>
+		public override bool Equals(object obj)
+		{
+			// Reference equality short-circuits before the cast and field comparison.
+			if (this == obj)
+				return true;
+			ActionId pOther = null;
+			// A cast to ActionId throws for any other type; that case is reported as not equal.
+			try
+			{
+				pOther = (ActionId) obj;
+			} 
+			catch (Exception )
+			{
+				return false;
+			}
+
+			// Player text is compared with string ==, so equal text matches and two nulls match;
+			// the street must match as well.
+			if (pOther != null)
+				 if ( _siteid == pOther.Siteid && _handid == pOther.Handid && _playerid == pOther.Playerid && _streetid == pOther._streetid )
+					return true;
+
+			return false;
+	    }
+
+		/// <summary>
+		/// Serves as a hash function for a particular type. <see cref="M:System.Object.GetHashCode"/> is suitable for use in hashing algorithms and data structures like a hash table.
+		/// </summary>
+		/// <returns>
+		/// A hash code for the current <see cref="T:System.Object"/>.
+		/// </returns>
+		public override int GetHashCode()
+		{
+			// Folds the four key fields into the hash in the order Equals compares them; a null
+			// player id contributes 0.
+			int h = 57;
+			
+			h = 27 * h * _siteid.GetHashCode();
+
+			h = 27 * h * _handid.GetHashCode();
+
+			h = 27 * h * (_playerid == null ? 0 : _playerid.GetHashCode());
+
+            h = 27 * h * _streetid.GetHashCode();
+
+			return h;
+		}
+		#endregion
+
+		#region ICloneable Members
+
+		/// <summary>
+		/// Creates a shallow copy of this <see cref="ActionId" />.
+		/// </summary>
+		public object Clone()
+		{
+			// Shallow copy; all fields are values or immutable strings, so the clone is
+			// independent.
+			return this.MemberwiseClone();
+		}
+		#endregion		
+	} // PKClass
+}
