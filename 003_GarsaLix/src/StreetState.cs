@@ -13,5 +13,9 @@ namespace GarsaLix
         Turn,
         River,
         PostRiver,
+        /// <summary>
+        /// A line that names no street: the marker of a failed parse.
+        /// </summary>
+        Unknown = -3,
     }
 }
