@@ -230,11 +230,11 @@ namespace GarsaLix
             }
             else
             {
-                table.PropertyChanged += OnParsingUnavailable;
                 if (!table.IsParseEnabled)
                 {
                     this.DeactivateAutoRead(table);
                 }
+                table.PropertyChanged += OnParsingUnavailable;
                 // NOTE: the order of these two lines is important, DO NOT SWITCH.
                 this.ActiveTable = table;
                 table.IsParseEnabled = true;

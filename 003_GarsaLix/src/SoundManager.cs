@@ -127,7 +127,7 @@ namespace GarsaLix
 
 		private void OnPocketRankChanged()
 		{
-			if (!_soundPlayedForState && Calculator.State == StreetState.Deal)
+			if (!_soundPlayedForState && Calculator.State == StreetState.Pocket)
 				if (_SoundSettings.SoundPocketIsEnabled)
 				{
 					Rank? rank = this.Calculator.PocketRank;

@@ -180,7 +180,7 @@ namespace GarsaLix.DataAccessLayer
         public String LastHand { get; set; }
 
         /// <summary>
-        /// Static, so switching it changes every instance; each new instance resets it to false.
+        /// Static, so switching it changes every instance.
         /// </summary>
         public static bool SetCurrent { get; set; }
 
@@ -190,7 +190,6 @@ namespace GarsaLix.DataAccessLayer
         /// </summary>
         public ProfilingStatistics(IList<Player> playerHands)
         {
-            SetCurrent = false;
             initDatabaseStats(playerHands);
         }
 

@@ -3,7 +3,6 @@ namespace GarsaLix.Integration
     using System;
     using System.Collections.Generic;
     using System.Diagnostics.Contracts;
-    using GarsaLix.DataAccess;
     public class AutoReadDealer : Dealer
     {
         private AutoRead ar;

@@ -19,6 +19,14 @@ namespace GarsaLix.Integration
       : this(source, 30)
     { }
 
+    public BacklogAutoRead(AutoRead source, Int32 maxBacklogSize)
+      : base(source.Handle)
+    {
+      _source = source;
+      _maxBacklogSize = maxBacklogSize;
+      _backlog = new Queue<KeyValuePair<DateTime, String>>();
+    }
+
     public override string GetTitle()
     {
       return _source.GetTitle();
@@ -39,7 +47,7 @@ namespace GarsaLix.Integration
     public override string GetDealerMessage()
     {
       if (disposed)
-        throw new ObjectDisposedException(typeof(DumpAutoRead).FullName);
+        throw new ObjectDisposedException(typeof(BacklogAutoRead).FullName);
       var msg = _source.GetDealerMessage();
       AddMessage(msg);
       return msg;

@@ -1,16 +1,11 @@
 using System;
 using System.Collections.Generic;
 using GarsaLix.Linq;
-using GarsaLix.Integration.Internal;
 using GarsaLix.Collections;
 using System.Windows;
-using GarsaLix.Internal;
 using System.Windows.Automation;
-using
-GarsaLix.Integration.PokerNow;
 using System.Windows.Automation.Peers;
 using System.Windows.Automation.Provider;
-using GarsaLix.Integration.PartyPoker;
 
 namespace GarsaLix.Integration
 {

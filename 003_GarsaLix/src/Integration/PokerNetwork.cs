@@ -1,6 +1,5 @@
 using GarsaLix.Collections;
 using GarsaLix.DataAccessLayer;
-using GarsaLix.Internal;
 using GarsaLix.Linq;
 using GarsaLix.Notices;
 using

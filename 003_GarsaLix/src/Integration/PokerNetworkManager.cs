@@ -20,6 +20,7 @@ namespace GarsaLix.Integration
 	/// <summary>
 	/// Exported through MEF. Imported network plugins are mirrored into Networks.
 	/// </summary>
+	[PartNotDiscoverable]
 	[Export]
 	public sealed class PokerNetworkManager : INotifyPropertyChanged, IDisposable
 	{

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GarsaLix.Binding;
 using System.Diagnostics;
 using System.Diagnostics.Contracts;
 using GarsaLix.Collections;

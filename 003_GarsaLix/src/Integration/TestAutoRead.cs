@@ -43,9 +43,9 @@ namespace GarsaLix.Integration
 
 			_lastTime = DateTime.Now;
 
-			// Null tells the caller the recording is exhausted.
+			// The end of the recording reads as the table window being gone.
 			if (_reader.EndOfStream)
-				return null;
+				return "err";
 
 			return oldstr = _reader.ReadLine();
 		}

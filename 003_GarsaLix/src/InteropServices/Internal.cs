@@ -2,7 +2,6 @@ using System;
 using GarsaLix.Linq;
 using System.Windows;
 using System.Windows.Interop;
-using System.Ext;
 
 namespace GarsaLix.InteropServices
 {

@@ -10,8 +10,10 @@ namespace GarsaLix.Notices {
 using T = global::System.String;
 
 /// <summary>
-/// MEF export; the default policy shares one instance, so every importer posts to the same queue.
+/// MEF export of GarsaLixApplication's one instance (the catalog never creates this class), so every
+/// importer posts to the same queue.
 /// </summary>
+[PartNotDiscoverable]
 [Export]
 public class NoticeManager {
   
