@@ -3,8 +3,8 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Diagnostics.Contracts;
 using System.Windows.Data;
-using GarsaLix.EventTransportation;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 
 namespace GarsaLix.Collections {
 	/// <summary>
@@ -20,6 +20,14 @@ namespace GarsaLix.Collections {
 		/// Use this in your `using` statement to lock the collection
 		/// </summary>
 		public IDisposable GetLock() => _list.GetLock();
+
+		/// <summary>
+		/// The base class keeps this event protected; listeners subscribe here.
+		/// </summary>
+		public new event NotifyCollectionChangedEventHandler CollectionChanged {
+			add { base.CollectionChanged += value; }
+			remove { base.CollectionChanged -= value; }
+		}
 
 		/// <summary>
 		/// WPF asks this factory for a view, so bound controls observe a dispatching wrapper rather

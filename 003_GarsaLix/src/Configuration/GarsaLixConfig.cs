@@ -2,7 +2,6 @@ using System.Configuration;
 using GarsaLix.InteropServices;
 using GarsaLix.Integration;
 using GarsaLix.Linq;
-using GarsaLix.Misc;
 
 namespace GarsaLix.Configuration
 {

@@ -7,7 +7,7 @@ namespace GarsaLix.Linq {
         /// Returns every card not in deadmask, highest bit first; the array length is 52 minus the
         /// dead count, e.g. 2 dead cards give 50 entries.
         /// </summary>
-        public static ulong[] GetFreeCards(ulong deadmask) {
+        public static ulong[] GetFreeCards(this ulong deadmask) {
             var freecards = new ulong[52 - HoldemHand.Hand.BitCount(deadmask)];
 
             ulong j = 0x8000000000000ul; // start at most significant card (not 0x1 where useless low cards start)

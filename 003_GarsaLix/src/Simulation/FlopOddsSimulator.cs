@@ -4,8 +4,6 @@ namespace GarsaLix.Simulation
     using System.Linq;
     using System.Diagnostics.Contracts;
     using GarsaLix.HoldemHand;
-    using GarsaLix.DataTransfer;
-    using GarsaLix.DataAccess;
     using HoldemHand;
     public class FlopOddsSimulator : OddsSimulator
     {
