@@ -5,7 +5,6 @@ using GarsaLix.Collections;
 using System.Windows;
 using System.Windows.Automation;
 using System.Windows.Automation.Peers;
-using System.Windows.Automation.Provider;
 
 namespace GarsaLix.Integration
 {
