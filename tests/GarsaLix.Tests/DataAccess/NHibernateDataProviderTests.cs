@@ -120,6 +120,7 @@ namespace GarsaLix.Tests.DataAccess
             Provider.SaveHandAggregate(PlayedHand(villain, hero, NoLimit));
 
             ProfilingStatistics stats = new ProfilingStatistics(Provider.GetPlayerHands(hero, Site, NoLimit));
+            ProfilingStatistics.SetCurrent = false; // stored and session hands together, the default setting
 
             // Hand 1: raise, bet, bet, call, won at showdown. Hand 2: call preflop, fold the flop.
             Assert.Equal(2, stats.HandCount);
