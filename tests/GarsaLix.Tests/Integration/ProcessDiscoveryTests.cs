@@ -9,26 +9,6 @@ namespace GarsaLix.Tests.Integration
 {
     public class ProcessDiscoveryTests
     {
-        class TestNetwork : PokerNetwork
-        {
-            public int ClientId;
-            public override string Name { get { return "Test"; } }
-            protected override PokerRoom WrapProcess(Process process)
-            {
-                return process.Id == ClientId ? new TestRoom(this, process) : null;
-            }
-        }
-
-        class TestRoom : PokerRoom
-        {
-            public bool Closed;
-            public TestRoom(PokerNetwork network, Process process) : base(network, process, "Test Lobby") { }
-            protected override bool IsFirstTimeSeen { get; set; }
-            protected override string GetAppDataDirectoryPath() { return null; }
-            protected override PokerPrefs GetPokerPrefs() { return null; }
-            protected override void OnClose() { Closed = true; }
-        }
-
         static bool WaitFor(Func<bool> condition)
         {
             // The scanner looks every 5 seconds.
