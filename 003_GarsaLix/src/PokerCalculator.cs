@@ -385,7 +385,7 @@ namespace GarsaLix {
                         break;
                     case StreetState.Turn:
                         {
-                            var o = (TurnOddsSimulator)this._simulator;
+                            var o = (TurnOddsSimulator)simC;
                             var rk = PokerSimulation.GetTurnHandsToBeat(o.deadmask, o.turnmask);
                             this.PocketRank = null;
                             this.HandsToBeat = rk;
@@ -393,7 +393,7 @@ namespace GarsaLix {
                         break;
                     case StreetState.River:
                         {
-                            var o = (RiverOddsSimulator)this._simulator;
+                            var o = (RiverOddsSimulator)simC;
                             var rk = PokerSimulation.GetRiverHandsToBeat(o.deadmask, o.rivermask);
                             this.PocketRank = null;
                             this.HandsToBeat = rk;

@@ -138,7 +138,7 @@ namespace GarsaLix {
         }
         void IXmlSerializable.WriteXml(XmlWriter writer) {
             if (writer == null) throw new ArgumentNullException("writer");
-            writer.WriteString(ToString("F", CultureInfo.InvariantCulture));
+            writer.WriteString(ToString("D", CultureInfo.InvariantCulture));
         }
         #endregion
     }

@@ -30,19 +30,19 @@ public BlockingReadOnlyObservableCollection<Notice> Notices { get { return _roNo
 public void AddNotice(Notice notice) {
   // Writes happen under the collection lock so readers copying Notices never see a half-applied
   // change.
+  notice.Closed += Notice_Closed;
   using (_notices.GetLock()) {
     _notices.Add(notice);
   }
 }
 public void AddErrorReport(Exception report) {
   using (_notices.GetLock()) {
-    _notices.Add(new ErrorReportNotice(report, "GarsaLix Error"));
+    AddNotice(new ErrorReportNotice(report, "GarsaLix Error"));
   }
 }
 
 /// <summary>
-/// Removes a notice that reports itself closed; nothing in this class subscribes it to any notice's
-/// event.
+/// Removes a notice that reports itself closed; AddNotice subscribes it to every notice's event.
 /// </summary>
 private void Notice_Closed(object sender, EventArgs e) {
   var notice = (Notice)sender;

@@ -68,8 +68,8 @@ namespace GarsaLix.Simulation
             turnopp = flopopp - turnfold;   // number of opponents that matter
 
             opp_pockGroup = new Int32[numopp + 1];     // up to 8 handgroup indices
-            opp_losses_sim_flop = new Int32[pocketopp + 1];    // head to head flop losses sim per index
-            opp_losses_sim_turn = new Int32[flopopp + 1];    // head to head turn losses sim per index
+            opp_losses_sim_flop = new Int32[Math.Max(0, pocketopp + 1)];    // head to head flop losses sim per index
+            opp_losses_sim_turn = new Int32[Math.Max(0, flopopp + 1)];    // head to head turn losses sim per index
 
             losses_c = new Int32[46];
             freeCards_c = deadmask.GetFreeCards();
