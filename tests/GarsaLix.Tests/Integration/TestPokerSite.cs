@@ -2,6 +2,8 @@ using System;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Diagnostics;
+using System.Linq;
+using System.Threading;
 using GarsaLix.DataAccessLayer;
 using GarsaLix.DataTransfer;
 using GarsaLix.Integration;
@@ -47,12 +49,16 @@ namespace GarsaLix.Tests.Integration
 
         public TestPokerSite(NHibernateDataProvider provider)
         {
+            // The network wraps this test's own process, once the process scanner has seen it.
+            Network.ClientId = Process.GetCurrentProcess().Id;
             var batch = new CompositionBatch();
             batch.AddPart(Manager);
             batch.AddExportedValue(provider);
             batch.AddExportedValue<PokerNetwork>(Network);
             _container.Compose(batch);
-            Room = new TestRoom(Network, Process.GetCurrentProcess());
+            for (int i = 0; i < 150 && Network.Rooms.Count == 0; i++)
+                Thread.Sleep(100);
+            Room = (TestRoom)Network.Rooms.Single();
         }
 
         public TestTable OpenTable(string name, string userName)
