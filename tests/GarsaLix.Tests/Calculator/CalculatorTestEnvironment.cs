@@ -1,0 +1,48 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using Xunit;
+
+namespace GarsaLix.Tests.Calculator
+{
+    // The calculator's tests share the static licence manager and settings, so they run one at a time.
+    [CollectionDefinition("Calculator")]
+    public class CalculatorCollection { }
+
+    internal static class CalculatorTestEnvironment
+    {
+        // Under Mono, LocalApplicationData is $XDG_DATA_HOME: pointing it at a fresh folder keeps
+        // user.config and LicenseKey.xml (there is none) away from the user's own.
+        public static readonly string DataHome = CreateDataHome();
+
+        private static string CreateDataHome()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "GarsaLix.Tests." + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(dir, "GarsaLix", "GarsaLix Calculator"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dir);
+            return dir;
+        }
+
+        public static void Ensure()
+        {
+            Assert.NotNull(DataHome);
+        }
+
+        /// <summary>
+        /// Waits until the calculator's simulation state machine has no run left.
+        /// </summary>
+        public static void WaitForSimulation(PokerCalculator calculator)
+        {
+            var machine = typeof(PokerCalculator).GetProperty("Simulation", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(calculator);
+            var running = machine.GetType().GetField("_running", BindingFlags.NonPublic | BindingFlags.Instance);
+            var watch = Stopwatch.StartNew();
+            while ((bool)running.GetValue(machine))
+            {
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(90), "The simulation did not finish.");
+                Thread.Sleep(20);
+            }
+        }
+    }
+}
