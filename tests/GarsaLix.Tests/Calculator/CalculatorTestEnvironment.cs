@@ -22,6 +22,10 @@ namespace GarsaLix.Tests.Calculator
             var dir = Path.Combine(Path.GetTempPath(), "GarsaLix.Tests." + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(dir, "GarsaLix", "GarsaLix Calculator"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", dir);
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) =>
+            {
+                try { Directory.Delete(dir, true); } catch (IOException) { }
+            };
             return dir;
         }
 
