@@ -165,8 +165,8 @@ namespace GarsaLix.Simulation
         #endregion
 
         /// <summary>
-        /// Rejects states where folds exceed seated opponents, which would give negative counts and
-        /// negative array sizes in the constructor.
+        /// Rejects states where folds exceed seated opponents, which give negative counts (the
+        /// constructor keeps its array sizes at zero or more for them).
         /// </summary>
         public bool IsValidState
         {
