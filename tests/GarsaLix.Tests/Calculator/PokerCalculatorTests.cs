@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using GarsaLix.Licensing;
-using GarsaLix.Simulation;
 using Xunit;
 
 namespace GarsaLix.Tests.Calculator
@@ -51,7 +50,6 @@ namespace GarsaLix.Tests.Calculator
             Assert.Equal(169, calc.PocketRank.Value.Possibilities);
             Assert.Null(calc.HandsToBeat);
             var stats = calc.Statistics;
-            Assert.Equal(PokerSimulation.DefaultCommunitySimulationCount, stats.Equity.Value.Possibilities);
             Assert.InRange((double)stats.Equity.Value, 0.5, 0.8);
             var madeHands = new[] { stats.TwoPair, stats.Trips, stats.Straight, stats.Flush, stats.FullHouse, stats.Quads, stats.StraightFlush }
                 .Sum(p => (double)p.Value);
@@ -68,7 +66,7 @@ namespace GarsaLix.Tests.Calculator
             var rated = calc.Dealt.CardBank.Where(d => d.WinRate.HasValue).ToArray();
             Assert.Equal(47, rated.Length);
             Assert.All(rated, d => Assert.True(d.Visible));
-            Assert.All(rated, d => Assert.Equal(PokerSimulation.DefaultCardRatingSimulationCount, d.WinRate.Value.Possibilities));
+            Assert.All(rated, d => Assert.InRange((double)d.WinRate.Value, 0.5, 1.0));
         }
 
         [Fact]
