@@ -13,7 +13,6 @@ namespace GarsaLix.Tests.Integration
         readonly string _riverFile = Path.GetTempFileName();
         readonly string _winFile = Path.GetTempFileName();
         readonly SoundsSection _settings = new SoundsSection();
-        readonly List<string> _played = new List<string>();
 
         public SoundManagerTests()
         {
@@ -35,9 +34,10 @@ namespace GarsaLix.Tests.Integration
         // simulation has set what the sounds are decided on.
         string[] PlayedFor(Func<PokerCalculator, bool> done, params string[] cardsByStreet)
         {
+            var played = new List<string>();
             var calculator = new PokerCalculator();
             var sounds = new SoundManager(_settings, calculator);
-            sounds.PlaySound += (s, e) => { lock (_played) _played.Add(e.Filename); };
+            sounds.PlaySound += (s, e) => { lock (played) played.Add(e.Filename); };
             var streets = new[] { StreetState.Pocket, StreetState.Flop, StreetState.Turn, StreetState.River };
             for (int i = 0; i < cardsByStreet.Length; i++)
                 calculator.Dealt.putDealerCards(cardsByStreet[i], streets[i]);
@@ -45,12 +45,8 @@ namespace GarsaLix.Tests.Integration
                 Thread.Sleep(100);
             Assert.True(done(calculator));
             Thread.Sleep(200);
-            lock (_played)
-            {
-                var played = _played.ToArray();
-                _played.Clear();
-                return played;
-            }
+            lock (played)
+                return played.ToArray();
         }
 
         string[] PlayedForPocket(string cards)
@@ -76,6 +72,8 @@ namespace GarsaLix.Tests.Integration
         [Fact]
         public void RiverSoundForAnEquityAtOrAboveTheMinimumWhenEnabled()
         {
+            // The pocket run may end before the flop is dealt; its cue is not the one tested here.
+            _settings.SoundPocketIsEnabled = false;
             Assert.Equal(new[] { _riverFile }, PlayedForRiver("Ah Ad", "Ac As 2d 7h 9c"));
             Assert.Empty(PlayedForRiver("7c 2d", "Ah Kh Qh Jh 9s"));
             _settings.SoundRiverIsEnabled = false;
@@ -88,16 +86,17 @@ namespace GarsaLix.Tests.Integration
             using (var site = new TestPokerSite(null))
             {
                 var table = site.OpenTable("Alpha", "me");
+                var played = new List<string>();
                 var sounds = new SoundManager(_settings) { Table = table };
-                sounds.PlaySound += (s, e) => _played.Add(e.Filename);
+                sounds.PlaySound += (s, e) => played.Add(e.Filename);
 
                 table.Win();
-                Assert.Equal(new[] { _winFile }, _played);
+                Assert.Equal(new[] { _winFile }, played);
 
-                _played.Clear();
+                played.Clear();
                 _settings.SoundWinIsEnabled = false;
                 table.Win();
-                Assert.Empty(_played);
+                Assert.Empty(played);
             }
         }
     }
