@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Windows;
 using GarsaLix.InteropServices;
 
 namespace GarsaLix.Integration.FullTilt

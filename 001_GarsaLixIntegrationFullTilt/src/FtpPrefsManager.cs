@@ -37,7 +37,14 @@ namespace GarsaLix.Integration.FullTilt
                 // The key is the file name, e.g. "bob_machine.prefs", which GetHistoryPath
                 // rebuilds from the logged-in user name.
                 var username = Path.GetFileName(path);
-                this._prefs.Add(username, new FtpPref(path));
+                try
+                {
+                    this._prefs.Add(username, new FtpPref(path));
+                }
+                catch (InvalidOperationException)
+                {
+                    // A file missing one of the settings is left out, as if it were absent.
+                }
             }
         }
 

@@ -92,9 +92,9 @@ namespace GarsaLix.Integration.FullTilt
             }
             else
             {
-                // Preflop only fills the out value when nothing matched; callers must check the
+                // Pocket only fills the out value when nothing matched; callers must check the
                 // result.
-                state = StreetState.Preflop;
+                state = StreetState.Pocket;
             }
 
             cards = match.Groups["cards"].Value;

@@ -5,7 +5,6 @@ using System.IO;
 using System.Text.RegularExpressions;
 using StreetState = GarsaLix.StreetState;
 using Tourney = GarsaLix.DataTransfer.Tourney;
-using Table = GarsaLix.DataTransfer.Table;
 
 namespace GarsaLix.Integration.FullTilt
 {
@@ -106,8 +105,8 @@ namespace GarsaLix.Integration.FullTilt
 		public static string ParseUserName(string fullFilePath)
 		{
 			// Expects the folder directly above the file to be the player name, e.g.
-			// "...\\alice\\hand.txt" gives "alice"; a path with no backslash throws.
-			var raw = fullFilePath.Split('\\');
+			// "...\\alice\\hand.txt" gives "alice"; a path with no separator throws.
+			var raw = fullFilePath.Split('\\', '/');
 			var value = raw[raw.Length - 2];
 			
 			return value;
@@ -259,7 +258,7 @@ namespace GarsaLix.Integration.FullTilt
 			}
 			else
 			{
-				state = StreetState.None;
+				state = StreetState.Unknown;
 			}
 			return match.Success;
 		}
@@ -465,7 +464,7 @@ namespace GarsaLix.Integration.FullTilt
 			}
 			else if (limitText.Contains("Limit"))
 			{
-				betLimit = BettingLimit.Limit;
+				betLimit = BettingLimit.FixedLimit;
 			}
 			else
 			{

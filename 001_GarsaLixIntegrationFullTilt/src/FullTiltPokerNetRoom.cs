@@ -3,7 +3,6 @@ namespace GarsaLix.Integration.FullTilt
     using System;
     using System.Diagnostics;
     using System.IO;
-    using System.Windows;
 
     using GarsaLix.Configuration;
     using GarsaLix.Integration.FullTilt.Configuration;

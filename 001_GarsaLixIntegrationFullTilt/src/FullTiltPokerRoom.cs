@@ -8,7 +8,6 @@ using GarsaLix.InteropServices;
 using GarsaLix.Linq;
 
 using System.Collections.Generic;
-using GarsaLix.DataAccess;
 
 namespace GarsaLix.Integration.FullTilt
 {
