@@ -1,0 +1,70 @@
+using System.IO;
+using GarsaLix.Integration.FullTilt;
+using Xunit;
+
+namespace GarsaLix.Tests.FullTilt
+{
+    // First-run setup: the client's <user>_machine.prefs and <user>_user.prefs in its app-data
+    // folder get hand histories turned on, and the history folder is reported.
+    public class FtpPrefsManagerTests
+    {
+        private const string Ns = "http://www.fulltiltpoker.com/schemas/client";
+
+        private static string Pref(string group, string name, string type, string value)
+        {
+            return "<Group Name=\"" + group + "\"><Pref Name=\"" + name + "\"><" + type + " Value=\"" + value + "\"/></Pref></Group>";
+        }
+
+        private static void WritePrefs(string dir, string user, bool withChatAttached)
+        {
+            File.WriteAllText(Path.Combine(dir, user + "_machine.prefs"), "<Prefs xmlns=\"" + Ns + "\">"
+                + Pref("LastHand", "Enable", "BOOL", "false") + Pref("LastHand", "Path", "WSTRING", "")
+                + Pref("Language", "HandHistory", "DWORD", "2")
+                + (withChatAttached ? Pref("Chat", "Attached", "BOOL", "true") : "") + "</Prefs>");
+            File.WriteAllText(Path.Combine(dir, user + "_user.prefs"), "<Prefs xmlns=\"" + Ns + "\">"
+                + Pref("Chat", "DetachableChat", "BOOL", "0") + Pref("Chat", "Language", "DWORD", "0")
+                + "<Group Name=\"Tournament\">" + Pref("Chat", "Filter", "WSTRING", ";X;A;I") + "</Group></Prefs>");
+        }
+
+        // The prefs manager's own steps, as the room's first-run setup runs them.
+        private class Prefs : FtpPrefsManager
+        {
+            public Prefs(string dir, FullTiltPokerRoom room, string user) : base(dir, room, user) { }
+            public bool IsEnabled { get { return IsPrefsEnabled(); } }
+            public void Enable() { EnablePrefs(); }
+        }
+
+        [Fact]
+        public void EnablePrefs_TurnsHandHistoriesOnInEnglish_AndReportsTheUsersFolder()
+        {
+            using (var f = new FullTiltFixture())
+            {
+                string dir = Path.GetDirectoryName(f.Folder);
+                WritePrefs(dir, f.User, true);
+                var prefs = new Prefs(dir, f.Room, f.User);
+                Assert.False(prefs.IsEnabled);
+
+                prefs.Enable();
+
+                var machine = new FtpMachinePref(Path.Combine(dir, f.User + "_machine.prefs"));
+                Assert.True(machine.HistoryEnabled);
+                Assert.True(machine.HistoryLanguageEnglish);
+                Assert.Equal(Path.Combine(dir, "HandHistory"), machine.SavedHistoryDirectory);
+                var reloaded = new Prefs(dir, f.Room, f.User);
+                Assert.True(reloaded.IsEnabled);
+                Assert.Equal(Path.Combine(dir, "HandHistory", f.User), reloaded.GetHistoryPath());
+            }
+        }
+
+        [Fact]
+        public void PrefsFileMissingASetting_IsLeftOutInsteadOfFailingTheLogon()
+        {
+            using (var f = new FullTiltFixture())
+            {
+                string dir = Path.GetDirectoryName(f.Folder);
+                WritePrefs(dir, f.User, false);
+                Assert.False(new Prefs(dir, f.Room, f.User).IsEnabled);
+            }
+        }
+    }
+}
