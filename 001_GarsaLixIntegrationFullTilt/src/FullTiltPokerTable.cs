@@ -202,6 +202,12 @@ namespace GarsaLix.Integration.FullTilt
                     }
                 }
 
+                // A hand is complete only with its summary; the client may still be writing it.
+                if (!summary)
+                {
+                    return;
+                }
+
                 hand.Numplayers = players.Count;
                 this.SetSeatLocations(FTPHudManager.GetSeatLocations(fullPath), false);
                 // Seat n goes to the n-th seat location.

@@ -1,8 +1,11 @@
 using System;
+using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Threading;
 using GarsaLix.DataAccessLayer;
 using GarsaLix.Integration;
@@ -12,8 +15,7 @@ using Xunit;
 namespace GarsaLix.Tests.FullTilt
 {
     // The plug-in's objects as the application composes them, without the application (WPF):
-    // a network whose manager holds the real database, a room over this process (no client
-    // windows here, so its window scan is off), and a temp folder "<tmp>/<guid>/<user>" for the
+    // a network whose manager holds the real database, a room over this process, and a temp folder "<tmp>/<guid>/<user>" for the
     // client's files. Names and ids are made unique because all tests share HH.db3.
     internal sealed class FullTiltFixture : IDisposable
     {
@@ -34,8 +36,13 @@ namespace GarsaLix.Tests.FullTilt
             Network = new FullTiltNetwork();
             typeof(PokerNetwork).GetProperty("Manager").SetValue(Network, manager, null);
 
-            Room = new FullTiltPokerNetRoom(Network, Process.GetCurrentProcess());
-            Room.IsScanEnabled = false;
+            // The room as the network makes it for a running client, but without its constructor:
+            // under Mono every process counts as protected (no OpenProcess), and the constructor's
+            // notice then needs the application's NoticeManager (WPF). Its tables and prefs read
+            // only the network and the process.
+            Room = (FullTiltPokerRoom)FormatterServices.GetUninitializedObject(typeof(FullTiltPokerNetRoom));
+            typeof(PokerRoom).GetField("_network", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Room, Network);
+            typeof(PokerRoom).GetField("_process", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Room, Process.GetCurrentProcess());
 
             Folder = Path.Combine(Path.GetTempPath(), "ft" + Guid.NewGuid().ToString("N"), User);
             Directory.CreateDirectory(Folder);
@@ -71,7 +78,6 @@ namespace GarsaLix.Tests.FullTilt
 
         public void Dispose()
         {
-            Room.Dispose();
             try { Directory.Delete(Path.GetDirectoryName(Folder), true); } catch (IOException) { }
         }
     }

@@ -76,12 +76,11 @@ namespace GarsaLix.Tests.FullTilt
                 long first = FullTiltFixture.NewId(), last = FullTiltFixture.NewId();
                 var table = f.CreateTable("Tilt Town - 25/50 - No Limit Hold'em - Logged In As " + f.User);
                 var won = WhenUserWon(table);
-                using (Watch(f, table))
-                {
-                    File.WriteAllText(Path.Combine(f.Folder, "FT20100102 Tilt Town - 25-50 - No Limit Hold'em.txt"),
-                        Hand(first, "Table Tilt Town", "25/50", f.User, bob, carol) + Hand(last, "Table Tilt Town", "25/50", f.User, bob, carol));
-                    Assert.True(won.WaitOne(TimeSpan.FromSeconds(30)));
-                }
+                var history = Watch(f, table);
+                File.WriteAllText(Path.Combine(f.Folder, "FT20100102 Tilt Town - 25-50 - No Limit Hold'em.txt"),
+                    Hand(first, "Table Tilt Town", "25/50", f.User, bob, carol) + Hand(last, "Table Tilt Town", "25/50", f.User, bob, carol));
+                Assert.True(won.WaitOne(TimeSpan.FromSeconds(30)));
+                GC.KeepAlive(history);
 
                 Assert.Null(FullTiltFixture.Provider.GetById<HandId, Hand>(new HandId(FullTiltNetwork.FTP_ID, first)));
                 Hand hand = FullTiltFixture.Provider.GetById<HandId, Hand>(new HandId(FullTiltNetwork.FTP_ID, last));
@@ -125,26 +124,25 @@ namespace GarsaLix.Tests.FullTilt
                 string name = "10 Play Money Sit & Go (" + tourney + ")";
                 var table = f.CreateTable(name + ", Table 1 - 25/50 - No Limit Hold'em - Logged In As " + f.User);
                 var won = WhenUserWon(table);
-                using (Watch(f, table))
-                {
-                    File.WriteAllText(Path.Combine(f.Folder, "FT20100102 " + name + ", Table 1 - No Limit Hold'em.txt"),
-                        Hand(id, name + ", Table 1", "25/50", f.User, "b" + id, "c" + id));
-                    Assert.True(won.WaitOne(TimeSpan.FromSeconds(30)));
-                    Hand hand = FullTiltFixture.Provider.GetById<HandId, Hand>(new HandId(FullTiltNetwork.FTP_ID, id));
-                    Assert.Equal(tourney, hand.Tourneyid);
-                    Assert.Equal(PlayNoLimitTourney, hand.Limittype);
+                var history = Watch(f, table);
+                File.WriteAllText(Path.Combine(f.Folder, "FT20100102 " + name + ", Table 1 - No Limit Hold'em.txt"),
+                    Hand(id, name + ", Table 1", "25/50", f.User, "b" + id, "c" + id));
+                Assert.True(won.WaitOne(TimeSpan.FromSeconds(30)));
+                Hand hand = FullTiltFixture.Provider.GetById<HandId, Hand>(new HandId(FullTiltNetwork.FTP_ID, id));
+                Assert.Equal(tourney, hand.Tourneyid);
+                Assert.Equal(PlayNoLimitTourney, hand.Limittype);
 
-                    File.WriteAllText(Path.Combine(f.Folder, "FT20100102 " + name + ", No Limit Hold'em Summary.txt"), string.Join("\r\n",
-                        "Full Tilt Poker Tournament Summary " + name + ", No Limit Hold'em",
-                        "Buy-In: 10 Play Money",
-                        "Buy-In Chips: 1500",
-                        "9 Entries",
-                        "1: c" + id + ", 50",
-                        "2: " + f.User + ", 30",
-                        "3: b" + id,
-                        f.User + " finished in 2nd place"));
-                    FullTiltFixture.WaitFor(() => FullTiltFixture.Provider.GetById<TourneyId, Tourney>(new TourneyId(FullTiltNetwork.FTP_ID, tourney)).Place != null);
-                }
+                File.WriteAllText(Path.Combine(f.Folder, "FT20100102 " + name + ", No Limit Hold'em Summary.txt"), string.Join("\r\n",
+                    "Full Tilt Poker Tournament Summary " + name + ", No Limit Hold'em",
+                    "Buy-In: 10 Play Money",
+                    "Buy-In Chips: 1500",
+                    "9 Entries",
+                    "1: c" + id + ", 50",
+                    "2: " + f.User + ", 30",
+                    "3: b" + id,
+                    f.User + " finished in 2nd place"));
+                FullTiltFixture.WaitFor(() => FullTiltFixture.Provider.GetById<TourneyId, Tourney>(new TourneyId(FullTiltNetwork.FTP_ID, tourney)).Place != null);
+                GC.KeepAlive(history);
 
                 Tourney t = FullTiltFixture.Provider.GetById<TourneyId, Tourney>(new TourneyId(FullTiltNetwork.FTP_ID, tourney));
                 Assert.Equal(10f, t.Tourneybuyin);
@@ -165,17 +163,16 @@ namespace GarsaLix.Tests.FullTilt
                 var table = f.CreateTable("Tilt Town - $0.25/$0.50 - No Limit Hold'em - Logged In As " + f.User);
                 var play = f.CreateTable("Play Town - 25/50 - No Limit Hold'em - Logged In As " + f.User);
                 var won = WhenUserWon(play);
-                using (Watch(f, table, play))
-                {
-                    // The real-money file goes first; the play-money one after it is imported.
-                    File.WriteAllText(Path.Combine(f.Folder, "FT20100102 Tilt Town - $0.25-$0.50 - No Limit Hold'em.txt"),
-                        Hand(id, "Table Tilt Town", "$0.25/$0.50", f.User, "b" + id, "c" + id));
-                    Thread.Sleep(1000);
-                    File.WriteAllText(Path.Combine(f.Folder, "FT20100102 Play Town - 25-50 - No Limit Hold'em.txt"),
-                        Hand(id + 1, "Table Play Town", "25/50", f.User, "b" + id, "c" + id));
-                    Assert.True(won.WaitOne(TimeSpan.FromSeconds(30)));
-                    Thread.Sleep(1000);
-                }
+                var history = Watch(f, table, play);
+                // The real-money file goes first; the play-money one after it is imported.
+                File.WriteAllText(Path.Combine(f.Folder, "FT20100102 Tilt Town - $0.25-$0.50 - No Limit Hold'em.txt"),
+                    Hand(id, "Table Tilt Town", "$0.25/$0.50", f.User, "b" + id, "c" + id));
+                Thread.Sleep(1000);
+                File.WriteAllText(Path.Combine(f.Folder, "FT20100102 Play Town - 25-50 - No Limit Hold'em.txt"),
+                    Hand(id + 1, "Table Play Town", "25/50", f.User, "b" + id, "c" + id));
+                Assert.True(won.WaitOne(TimeSpan.FromSeconds(30)));
+                Thread.Sleep(1000);
+                GC.KeepAlive(history);
 
                 Assert.Null(FullTiltFixture.Provider.GetById<HandId, Hand>(new HandId(FullTiltNetwork.FTP_ID, id)));
             }

@@ -1,57 +1,23 @@
-using System;
-using System.Diagnostics;
-using System.IO;
-using GarsaLix.Integration;
 using GarsaLix.Integration.FullTilt;
+using GarsaLix.Integration.FullTilt.Properties;
 using Xunit;
 
 namespace GarsaLix.Tests.FullTilt
 {
-    // Finding the clients: the network wraps the two clients' processes into rooms, and the
-    // rooms read the user and the tables from window titles.
+    // Finding the clients: the network knows the two clients by process name, and the rooms
+    // read the user and the tables from window titles.
     public class ProcessAndTitleTests
     {
-        private class Network : FullTiltNetwork
-        {
-            public PokerRoom Wrap(Process process) { return WrapProcess(process); }
-        }
-
-        // A harmless process started under the given name.
-        private static Process Start(string dir, string name)
-        {
-            string exe = Path.Combine(dir, name);
-            File.Copy("/bin/sleep", exe);
-            return Process.Start(exe, "30");
-        }
-
+        // WrapProcess compares process names with these resources and swallows a missing one,
+        // which shows only as no Full Tilt room ever. The rooms themselves can't be built under
+        // Mono (every process counts as protected there, and that notice needs WPF).
         [Fact]
-        public void WrapProcess_MakesRoomsOfTheTwoClientsOnly()
+        public void ClientProcessNamesAndNotices_AreEmbeddedResources()
         {
-            using (var f = new FullTiltFixture())
-            {
-                var network = new Network();
-                string dir = Path.GetDirectoryName(f.Folder);
-                foreach (var c in new[] { Tuple.Create("FullTiltPoker", typeof(FullTiltPokerComRoom)),
-                                          Tuple.Create("FullTiltPoker.NET", typeof(FullTiltPokerNetRoom)),
-                                          Tuple.Create("PokerClient", (Type)null) })
-                {
-                    Process process = Start(dir, c.Item1);
-                    try
-                    {
-                        var room = network.Wrap(process) as FullTiltPokerRoom;
-                        Assert.Equal(c.Item2, room == null ? null : room.GetType());
-                        if (room != null)
-                        {
-                            room.IsScanEnabled = false;
-                            room.Dispose();
-                        }
-                    }
-                    finally
-                    {
-                        process.Kill();
-                    }
-                }
-            }
+            Assert.Equal("FullTiltPoker", Resources.FullTiltComProcessName);
+            Assert.Equal("FullTiltPoker.NET", Resources.FullTiltNetProcessName);
+            Assert.NotEmpty(Resources.ftphighpriv);
+            Assert.NotEmpty(Resources.HandHistoryUnauthorizedAccessMessage);
         }
 
         [Fact]
