@@ -15,8 +15,9 @@ using Xunit;
 namespace GarsaLix.Tests.FullTilt
 {
     // The plug-in's objects as the application composes them, without the application (WPF):
-    // a network whose manager holds the real database, a room over this process, and a temp folder "<tmp>/<guid>/<user>" for the
-    // client's files. Names and ids are made unique because all tests share HH.db3.
+    // a network joined to its manager and the real database, a room over this process, and a
+    // temp folder "<tmp>/<guid>/<user>" for the client's files. Names and ids are made unique
+    // because all tests share HH.db3.
     internal sealed class FullTiltFixture : IDisposable
     {
         private static readonly Random Rng = new Random();
@@ -26,15 +27,16 @@ namespace GarsaLix.Tests.FullTilt
         public readonly FullTiltPokerRoom Room;
         public readonly string User = "u" + NewId();
         public readonly string Folder;
+        private readonly CompositionContainer _container = new CompositionContainer();
 
         public FullTiltFixture()
         {
-            var manager = new PokerNetworkManager();
-            var container = new CompositionContainer();
-            container.ComposeExportedValue(Provider);
-            container.SatisfyImportsOnce(manager);
             Network = new FullTiltNetwork();
-            typeof(PokerNetwork).GetProperty("Manager").SetValue(Network, manager, null);
+            var batch = new CompositionBatch();
+            batch.AddPart(new PokerNetworkManager());
+            batch.AddExportedValue(Provider);
+            batch.AddExportedValue<PokerNetwork>(Network);
+            _container.Compose(batch);
 
             // The room as the network makes it for a running client, but without its constructor:
             // under Mono every process counts as protected (no OpenProcess), and the constructor's
@@ -78,6 +80,8 @@ namespace GarsaLix.Tests.FullTilt
 
         public void Dispose()
         {
+            Network.IsEnabled = false;
+            _container.Dispose();
             try { Directory.Delete(Path.GetDirectoryName(Folder), true); } catch (IOException) { }
         }
     }

@@ -38,7 +38,7 @@ namespace GarsaLix.Tests.FullTilt
 
                     var calc = table.Calculator;
                     var dealt = calc.Dealt;
-                    Assert.Equal(new[] { "Ah", "Kd", "2c", "7d", "Js", "9h", "Kc" }, new[] {
+                    Assert.Equal(new[] { "ah", "kd", "2c", "7d", "js", "9h", "kc" }, new[] {
                         dealt.PocketCard1.Id, dealt.PocketCard2.Id, dealt.CommunityCard1.Id, dealt.CommunityCard2.Id,
                         dealt.CommunityCard3.Id, dealt.TurnCard.Id, dealt.RiverCard.Id });
                     // Opponents in the hand at the flop; the user's own fold is not counted.
