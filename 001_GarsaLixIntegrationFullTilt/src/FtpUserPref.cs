@@ -8,13 +8,16 @@ namespace GarsaLix.Integration.FullTilt
     using GarsaLix;
 
     /// <summary>
-    /// Reads chat settings from user.prefs into plain properties once, at construction.
+    /// Reads chat settings from user.prefs into plain properties once, at construction; Save
+    /// writes the detachable-chat and filter settings back.
     /// </summary>
     public class FtpUserPref
     {
         private string _path;
         private XDocument _xDoc;
         private readonly XNamespace _ns;
+        private XAttribute _detachableChat;
+        private XAttribute _chatFilter;
 
         public string Path { get { return _path; }
                              private set { _path = value; } }
@@ -35,6 +38,7 @@ namespace GarsaLix.Integration.FullTilt
 
             var try1 = _xDoc.Descendants(_ns + "BOOL").Where(c => (string)c.Parent.Attribute("Name") == "DetachableChat" && (string)c.Parent.Parent.Attribute("Name") == "Chat").Select(c => c.Attribute("Value"));
             var try1Attr = try1.First();
+            this._detachableChat = try1Attr;
             // Detachable chat is stored as "1", not "true".
             this.DetachableChat = try1Attr.Value == "1";
 
@@ -50,11 +54,18 @@ namespace GarsaLix.Integration.FullTilt
             // "Filter everything" means the tournament chat filter string is exactly ";X;A;I",
             // which is the join of these four entries with ";".
             string[] filters = { string.Empty, "X", "A", "I"};
-            this.ChatFilterEverything = try3.First().Value == string.Join(";", filters);
+            this._chatFilter = try3.First();
+            this.ChatFilterEverything = this._chatFilter.Value == string.Join(";", filters);
         }
 
         public void Save()
         {
+            // A filter that is not "everything" is left as the user set it.
+            this._detachableChat.SetValue(this.DetachableChat ? "1" : "0");
+            if (this.ChatFilterEverything)
+            {
+                this._chatFilter.SetValue(";X;A;I");
+            }
             this._xDoc.Save(this.Path);
         }
     }

@@ -15,15 +15,16 @@ namespace GarsaLix.Tests.FullTilt
             return "<Group Name=\"" + group + "\"><Pref Name=\"" + name + "\"><" + type + " Value=\"" + value + "\"/></Pref></Group>";
         }
 
-        private static void WritePrefs(string dir, string user, bool withChatAttached)
+        // The client's files with hand histories off; chatAttached null leaves that setting out.
+        private static void WritePrefs(string dir, string user, string chatAttached, string detachableChat, string filter)
         {
             File.WriteAllText(Path.Combine(dir, user + "_machine.prefs"), "<Prefs xmlns=\"" + Ns + "\">"
                 + Pref("LastHand", "Enable", "BOOL", "false") + Pref("LastHand", "Path", "WSTRING", "")
                 + Pref("Language", "HandHistory", "DWORD", "2")
-                + (withChatAttached ? Pref("Chat", "Attached", "BOOL", "true") : "") + "</Prefs>");
+                + (chatAttached != null ? Pref("Chat", "Attached", "BOOL", chatAttached) : "") + "</Prefs>");
             File.WriteAllText(Path.Combine(dir, user + "_user.prefs"), "<Prefs xmlns=\"" + Ns + "\">"
-                + Pref("Chat", "DetachableChat", "BOOL", "0") + Pref("Chat", "Language", "DWORD", "0")
-                + "<Group Name=\"Tournament\">" + Pref("Chat", "Filter", "WSTRING", ";X;A;I") + "</Group></Prefs>");
+                + Pref("Chat", "DetachableChat", "BOOL", detachableChat) + Pref("Chat", "Language", "DWORD", "0")
+                + "<Group Name=\"Tournament\">" + Pref("Chat", "Filter", "WSTRING", filter) + "</Group></Prefs>");
         }
 
         // The prefs manager's own steps, as the room's first-run setup runs them.
@@ -40,7 +41,7 @@ namespace GarsaLix.Tests.FullTilt
             using (var f = new FullTiltFixture())
             {
                 string dir = Path.GetDirectoryName(f.Folder);
-                WritePrefs(dir, f.User, true);
+                WritePrefs(dir, f.User, "true", "0", ";X;A;I");
                 var prefs = new Prefs(dir, f.Room, f.User);
                 Assert.False(prefs.IsEnabled);
 
@@ -56,13 +57,33 @@ namespace GarsaLix.Tests.FullTilt
             }
         }
 
+        // What the setup's auto-read part changes in user.prefs (that part shows a WPF message
+        // box, so it can't run under Mono) is written by Save.
+        [Fact]
+        public void UserPrefsSave_WritesTheChatSettings()
+        {
+            using (var f = new FullTiltFixture())
+            {
+                string dir = Path.GetDirectoryName(f.Folder), path = Path.Combine(dir, f.User + "_user.prefs");
+                WritePrefs(dir, f.User, "true", "1", ";X");
+                var user = new FtpUserPref(path);
+                user.DetachableChat = false;
+                user.ChatFilterEverything = true;
+                user.Save();
+
+                user = new FtpUserPref(path);
+                Assert.False(user.DetachableChat);
+                Assert.True(user.ChatFilterEverything);
+            }
+        }
+
         [Fact]
         public void PrefsFileMissingASetting_IsLeftOutInsteadOfFailingTheLogon()
         {
             using (var f = new FullTiltFixture())
             {
                 string dir = Path.GetDirectoryName(f.Folder);
-                WritePrefs(dir, f.User, false);
+                WritePrefs(dir, f.User, null, "0", ";X;A;I");
                 Assert.False(new Prefs(dir, f.Room, f.User).IsEnabled);
             }
         }
