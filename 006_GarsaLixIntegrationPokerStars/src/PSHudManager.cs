@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using System.Windows.Forms;
 using System.Drawing;
 using System.Linq;
 namespace GarsaLix.Integration.PokerStars{

@@ -129,9 +129,10 @@ namespace GarsaLix.Integration.PokerStars
                     _localeEnglish = true;
             }
 
-            // Writes the file even when nothing changed; with no loaded file _settingsFilePath is
-            // null here.
-            File.WriteAllLines(_settingsFilePath, _settings.ToArray());
+            // Writes the file even when nothing changed; with no loaded file there is nothing to
+            // write, and the client is started again as it was.
+            if (_settingsLoaded)
+                File.WriteAllLines(_settingsFilePath, _settings.ToArray());
         }
 
         /// <summary>

@@ -11,6 +11,11 @@ namespace GarsaLix.Integration.PokerStars{
 	/// </summary>
 	class PlayerHistory : HistoryFolderMonitor{
 		PokerStarsRoom _room;
+
+		public PlayerHistory( GarsaLixApplication app, PokerStarsRoom room, String path ) : base( app, room.Tables, path ){
+			_room = room;
+		}
+
 		protected override void OnParseFile( String fullPath ){
 
 			String fileName = Path.GetFileName( fullPath );

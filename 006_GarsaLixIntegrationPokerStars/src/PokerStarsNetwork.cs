@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
-using System.Windows.Forms;
 
 using GarsaLix.Integration.PokerStars.Properties;
 using GarsaLix.Linq;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Security.Permissions;
 using System.Text;
 
-using GarsaLix.Accessors;
 using GarsaLix.Collections;
 using GarsaLix.DataTransfer;
 using GarsaLix.Linq;
@@ -27,7 +26,7 @@ namespace GarsaLix.Integration.PokerStars
         private AutoRead ar;
         private bool firsthand;
 
-        private StreetState myStateAutoRead = StreetState.Preflop;
+        private StreetState myStateAutoRead = StreetState.Pocket;
         private decimal bigblindamt = 0;
         private Timer _timer;
         private bool _disposed = false;
@@ -219,7 +218,7 @@ namespace GarsaLix.Integration.PokerStars
                         int raises = 1;
 
                         // for each betting round
-                        StreetState street = StreetState.Preflop;
+                        StreetState street = StreetState.Pocket;
                         // Runs up to the summary header. If that header never appears, reading
                         // past the array throws IndexOutOfRangeException, which ends parsing
                         // silently.
@@ -243,7 +242,7 @@ namespace GarsaLix.Integration.PokerStars
                                 // Later streets get an action added on the player's first move
                                 // there. This only lines up with the street index if the player
                                 // acted on every earlier street.
-                                if (street != StreetState.Preflop &&
+                                if (street != StreetState.Pocket &&
                                     handAggregate.PlayersHand[playerName].Actions.Count <= (int)street)
                                 {
                                     // create the action for this street
@@ -260,7 +259,7 @@ namespace GarsaLix.Integration.PokerStars
                                 catch (ArgumentOutOfRangeException)
                                 {
                                     // all-in players don't re-act
-                                    return;
+                                    continue;
                                 }
 
                                 if (PokerStarsHistory.IsAllIn(handHistory[i]))
@@ -278,7 +277,7 @@ namespace GarsaLix.Integration.PokerStars
                                         // makes BB stack folds be counted with the bet after. BB
                                         // check/fold on the preflop will still count as
                                         // street (definition) + 2.
-                                        if (street == StreetState.Preflop && streetAction.Numactions == 0 &&
+                                        if (street == StreetState.Pocket && streetAction.Numactions == 0 &&
                                             streetAction.Bet == handAggregate.Hand.Bb)
                                         {
                                             streetAction.Fold = 1;
@@ -350,7 +349,7 @@ namespace GarsaLix.Integration.PokerStars
                                         continue;
                                 }
                             }
-                            else if (street == StreetState.Preflop &&
+                            else if (street == StreetState.Pocket &&
                                      PokerStarsHistory.TryParseDealtTo(handHistory[i], out playerName, out holecards))
                             {
                                 handAggregate.PlayersHand[playerName].Holecards = holecards;
@@ -566,21 +565,21 @@ namespace GarsaLix.Integration.PokerStars
         {
             if (limitText.Contains("No Limit"))
             {
-                return BettingLimit.NL;
+                return BettingLimit.NoLimit;
             }
 
             if (limitText.Contains("Pot Limit"))
             {
-                return BettingLimit.PL;
+                return BettingLimit.PotLimit;
             }
 
             if (limitText.Contains("Hold'em Limit"))
             {
-                return BettingLimit.FL;
+                return BettingLimit.FixedLimit;
             }
 
             // Text matching none of the known limits is treated as no limit.
-            return BettingLimit.NL;
+            return BettingLimit.NoLimit;
         }
 
         /// <summary>
@@ -644,7 +643,7 @@ namespace GarsaLix.Integration.PokerStars
             Contract.Requires<ArgumentException>(windowHandle != IntPtr.Zero);
             Contract.Requires<ArgumentException>(!String.IsNullOrEmpty(logFile));
 
-            AutoRead reader = new PokerStarsAutoRead(windowHandle);
+            AutoRead reader = new ClipboardAutoRead(windowHandle);
 
             // If creation fails, the native reader is disposed here, because no table has taken
             // ownership of it.

@@ -4,7 +4,6 @@ using System.Linq;
 
 using GarsaLix.Collections;
 using GarsaLix.Notices;
-using GarsaLix.OtherStats;
 
 namespace GarsaLix.Integration.PokerStars
 {
@@ -58,7 +57,7 @@ namespace GarsaLix.Integration.PokerStars
                     firsthand = true; //don't catch data until after hand number
                     Calculator.Reset();
                     PlayerList.Clear();
-                    this.myStateAutoRead = StreetState.Preflop;
+                    this.myStateAutoRead = StreetState.Pocket;
                 }
                 else if (firsthand)
                 {
@@ -89,7 +88,7 @@ namespace GarsaLix.Integration.PokerStars
                         if ((action == "folds") && (playerName != UserName))
                         {
                             //fold
-                            if (this.myStateAutoRead == StreetState.Preflop)
+                            if (this.myStateAutoRead == StreetState.Pocket)
                             {
                                 this.Calculator.Folds.PocketFolds++;
                             }
@@ -169,7 +168,7 @@ namespace GarsaLix.Integration.PokerStars
                     }
                     else if (PokerStarsDealer.IsDealingHoleCards(msg))
                     {
-                        myStateAutoRead = StreetState.Preflop;
+                        myStateAutoRead = StreetState.Pocket;
                         var cards = PokerStarsLog.GetHoleCards(
                             logfilePS, handnumberPS);
                         cardsStr = String.Join(" ", cards.ToArray());
@@ -187,7 +186,7 @@ namespace GarsaLix.Integration.PokerStars
                             // amount.
                             if ((state == StreetState.Flop) && (bbplayer != UserName) &&
                                 PlayerList.ContainsKey(bbplayer) &&
-                                (PlayerList[bbplayer].Bets[StreetState.Preflop] == this.bigblindamt))
+                                (PlayerList[bbplayer].Bets[StreetState.Pocket] == this.bigblindamt))
                             {
                                 this.Calculator.BBNoOptionFold = true;
                             }

@@ -15,9 +15,6 @@ using GarsaLix.Integration.PokerStars.Configuration;
 using GarsaLix.Integration.PokerStars.Properties;
 using GarsaLix.Linq;
 using GarsaLix.Notices;
-using GarsaLix.Threading;
-using GarsaLix.Threading.Dispatching;
-using GarsaLix.Timers;
 using GarsaLix.InteropServices;
 
 namespace GarsaLix.Integration.PokerStars
