@@ -2,15 +2,23 @@ using System;
 using System.IO;
 using System.Linq;
 using GarsaLix.Integration.PokerStars;
+using GarsaLix.Tests.Calculator;
 using Xunit;
 
 namespace GarsaLix.Tests.PokerStars
 {
     // The client's prefs (user.ini in its data folder), as the first-run setup edits them while the
     // client is closed. Here the client has no image file name, so it is not started again.
+    // Dumps save the program's settings first: with the calculator's tests, in their data folder.
+    [Collection("Calculator")]
     public class ClientSetupTests : IDisposable
     {
         readonly PokerStarsSite _site = new PokerStarsSite();
+
+        public ClientSetupTests()
+        {
+            CalculatorTestEnvironment.Ensure();
+        }
 
         public void Dispose()
         {
