@@ -25,43 +25,44 @@ namespace GarsaLix.Tests.PokerStars
             return name + _suffix;
         }
 
-        // hero raises, bob calls to the river and loses the showdown; carl sits out.
-        string[] Hand(long id, string stakes, string sb, string bb)
+        // hero raises, bob calls to the river and loses the showdown; carl sits out. Amounts carry
+        // the currency c, "" in play money.
+        string[] Hand(long id, string c)
         {
             string hero = Name("hero"), bob = Name("bob"), carl = Name("carl"), dave = Name("dave");
             return new[] {
-                "PokerStars Game #" + id + ": Hold'em No Limit (" + stakes + ") - 2009/10/11 20:46:26 ET",
+                "PokerStars Game #" + id + ": Hold'em No Limit (" + c + "10/" + c + "20" + (c == "" ? "" : " USD") + ") - 2009/10/11 20:46:26 ET",
                 "Table 'Alpha' 6-max Seat #1 is the button",
-                "Seat 1: " + hero + " (2000 in chips)",
-                "Seat 2: " + carl + " (1500 in chips) is sitting out",
-                "Seat 3: " + bob + " (1880 in chips)",
-                "Seat 4: " + dave + " (900 in chips)",
-                bob + ": posts small blind " + sb,
-                dave + ": posts big blind " + bb,
+                "Seat 1: " + hero + " (" + c + "2000 in chips)",
+                "Seat 2: " + carl + " (" + c + "1500 in chips) is sitting out",
+                "Seat 3: " + bob + " (" + c + "1880 in chips)",
+                "Seat 4: " + dave + " (" + c + "900 in chips)",
+                bob + ": posts small blind " + c + "10",
+                dave + ": posts big blind " + c + "20",
                 "*** HOLE CARDS ***",
                 "Dealt to " + hero + " [Ah Kd]",
-                hero + ": raises 40 to 60",
-                bob + ": calls 50",
+                hero + ": raises " + c + "40 to " + c + "60",
+                bob + ": calls " + c + "50",
                 dave + ": folds",
                 "*** FLOP *** [2c 7d Js]",
                 bob + ": checks",
-                hero + ": bets 100",
-                bob + ": raises 200 to 300",
-                hero + ": calls 200",
+                hero + ": bets " + c + "100",
+                bob + ": raises " + c + "200 to " + c + "300",
+                hero + ": calls " + c + "200",
                 "*** TURN *** [2c 7d Js] [Qh]",
                 bob + ": checks",
                 hero + ": checks",
                 "*** RIVER *** [2c 7d Js Qh] [As]",
-                bob + ": bets 400",
-                hero + ": calls 400",
+                bob + ": bets " + c + "400",
+                hero + ": calls " + c + "400",
                 "*** SHOW DOWN ***",
                 bob + ": shows [Jc Jd] (three of a kind, Jacks)",
                 hero + ": shows [Ah Kd] (two pair, Aces and Kings)",
-                hero + " collected 1540 from pot",
+                hero + " collected " + c + "1,540 from pot",
                 "*** SUMMARY ***",
-                "Total pot 1540 | Rake 0",
+                "Total pot " + c + "1,560 | Rake " + c + "20",
                 "Board [2c 7d Js Qh As]",
-                "Seat 1: " + hero + " (button) showed [Ah Kd] and won (1540) with two pair, Aces and Kings",
+                "Seat 1: " + hero + " (button) showed [Ah Kd] and won (" + c + "1,540) with two pair, Aces and Kings",
                 "Seat 3: " + bob + " (small blind) showed [Jc Jd] and lost with three of a kind, Jacks",
                 "Seat 4: " + dave + " (big blind) folded before Flop",
                 "" };
@@ -83,7 +84,7 @@ namespace GarsaLix.Tests.PokerStars
 
             long first = PokerStarsSite.NewId(), last = PokerStarsSite.NewId();
             _site.Write("HH20091011 Alpha - 10-20 - Play Money No Limit Hold'em.txt",
-                Hand(first, "10/20", "10", "20").Concat(Hand(last, "10/20", "10", "20")).ToArray());
+                Hand(first, "").Concat(Hand(last, "")).ToArray());
 
             Player hero = null;
             for (int i = 0; i < 200 && hero == null; i++, Thread.Sleep(100))
@@ -118,7 +119,7 @@ namespace GarsaLix.Tests.PokerStars
         public void ARealMoneyFileIsSkippedWhileUnregistered()
         {
             // No application, so no licence: the unregistered state.
-            var table = _site.OpenTable("Beta - $0.10/$0.20 USD - No Limit Hold'em - Logged In As " + Name("hero"));
+            var table = _site.OpenTable("Beta - $10/$20 USD - No Limit Hold'em - Logged In As " + Name("hero"));
             var play = _site.OpenTable("Alpha - 10/20 Play Money - No Limit Hold'em - Logged In As " + Name("hero"));
             var wonAtBeta = new ManualResetEvent(false);
             var wonAtAlpha = new ManualResetEvent(false);
@@ -127,8 +128,8 @@ namespace GarsaLix.Tests.PokerStars
             new PlayerHistory(null, _site.Room, _site.Folder);
 
             long real = PokerStarsSite.NewId(), played = PokerStarsSite.NewId();
-            _site.Write("HH20091011 Beta - $0.10-$0.20 - USD No Limit Hold'em.txt", Hand(real, "$0.10/$0.20 USD", "$0.10", "$0.20"));
-            _site.Write("HH20091011 Alpha - 10-20 - Play Money No Limit Hold'em.txt", Hand(played, "10/20", "10", "20"));
+            _site.Write("HH20091011 Beta - $10-$20 - USD No Limit Hold'em.txt", Hand(real, "$"));
+            _site.Write("HH20091011 Alpha - 10-20 - Play Money No Limit Hold'em.txt", Hand(played, ""));
 
             Assert.True(wonAtAlpha.WaitOne(TimeSpan.FromSeconds(20)));
             Assert.False(wonAtBeta.WaitOne(TimeSpan.FromSeconds(1)));
@@ -136,11 +137,32 @@ namespace GarsaLix.Tests.PokerStars
         }
 
         [Fact]
+        public void ARealMoneyHandIsReadWithItsCurrency()
+        {
+            var table = _site.OpenTable("Beta - $10/$20 USD - No Limit Hold'em - Logged In As " + Name("hero"));
+            long id = PokerStarsSite.NewId();
+            string[] hand = Hand(id, "$");
+            string path = _site.Write("HH20091011 Beta - $10-$20 - USD No Limit Hold'em.txt", hand);
+
+            table.ParsePS(path, hand);
+
+            Player hero = Stored(Name("hero"), id, 0);
+            Assert.Equal(1540f, hero.Wonamt);
+            Assert.Equal(2000f, hero.Stacksize);
+            Assert.Equal(60f, hero.Actions[0].Raise);
+            var stored = PokerStarsSite.Provider.GetById<HandId, GarsaLix.DataTransfer.Hand>(new HandId(PokerStarsNetwork.PokerStarsId, id));
+            Assert.Equal(20f, stored.Bb);
+            Assert.Equal(1560f, stored.Totalpot);
+            Assert.Equal(20f, stored.Rake);
+            Assert.Equal("2c 7d Js Qh As", stored.Board);
+        }
+
+        [Fact]
         public void ATournamentHandStoresItsTournament()
         {
             long tourney = PokerStarsSite.NewId(), id = PokerStarsSite.NewId();
             var table = _site.OpenTable("$1.10 NL Hold'em [9 max] - Blinds 10/20 - Tournament " + tourney + " Table 1 - Logged In As " + Name("hero"));
-            string[] hand = Hand(id, "10/20", "10", "20");
+            string[] hand = Hand(id, "");
             hand[0] = "PokerStars Game #" + id + ": Tournament #" + tourney + ", $1+$0.10 USD Hold'em No Limit - Level I (10/20) - 2009/10/11 20:46:26 ET";
             string path = _site.Write("HH20091011 T" + tourney + " No Limit Hold'em $1 + $0.10.txt", hand);
 
