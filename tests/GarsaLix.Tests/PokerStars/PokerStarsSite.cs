@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Text;
 using GarsaLix.DataAccessLayer;
 using GarsaLix.Integration;
 using GarsaLix.Integration.PokerStars;
@@ -57,10 +58,11 @@ namespace GarsaLix.Tests.PokerStars
                 .Invoke(Room, new object[] { Network, Process.GetCurrentProcess(), "PokerStars Lobby" });
         }
 
+        // In one write, so that the folder's watcher never reads a file half written.
         public string Write(string name, params string[] lines)
         {
             string path = Path.Combine(Folder, name);
-            File.WriteAllLines(path, lines);
+            File.WriteAllBytes(path, Encoding.UTF8.GetBytes(String.Join(Environment.NewLine, lines) + Environment.NewLine));
             return path;
         }
 
