@@ -31,6 +31,7 @@ namespace GarsaLix.Wpf
             {
                 // Only IOException is swallowed, so the window still opens when the log cannot be
                 // written; any other exception from Save escapes the constructor.
+                Directory.CreateDirectory(PokerCalculator.AppDataPath);
                 _report.Save(_errorLogPath);
             }
             catch (IOException)

@@ -28,6 +28,7 @@ namespace GarsaLix.Wpf
             // Other exceptions propagate out of the constructor.
             try
             {
+                Directory.CreateDirectory(PokerCalculator.AppDataPath);
                 _report.Save(_feedbackPath);
             }
             catch (IOException)

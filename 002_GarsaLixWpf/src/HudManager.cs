@@ -7,7 +7,6 @@ namespace GarsaLix.Wpf
     using GarsaLix.Integration;
     using GarsaLix.Linq;
     using GarsaLix.Wpf.Configuration;
-    using Microsoft.Contracts;
 
     public class HudManager
     {
@@ -39,16 +38,24 @@ namespace GarsaLix.Wpf
         {
             // Tables are gathered from every room of every network, whether enabled or not.
             var tables = manager.Networks.Flatten(n => n.Rooms).Flatten(r => r.Tables);
-            this._huds = tables.Wrap(t => CreatePokerTableHud(t, dispatcher));
+            // A closed table's hud is hidden, which detaches its labels.
+            this._huds = tables.Wrap(
+                t => CreatePokerTableHud(t, dispatcher),
+                h => dispatcher.BeginInvoke(new System.Action(() => h.IsVisible = false)));
         }
 
         private static PokerTableHud CreatePokerTableHud(PokerTable table, Dispatcher dispatcher)
         {
-            // Each hud starts with the current ShowHud setting so it matches before any change
-            // event fires.
-            PokerTableHud hud = new PokerTableHud(table, dispatcher);
-            hud.IsVisible = WpfSettingsManager.Default.Miscellaneous.ShowHud;
-            return hud;
+            // Tables arrive on the plug-ins' threads; the hud and its labels are made and shown on
+            // the dispatcher's.
+            return (PokerTableHud)dispatcher.Invoke(new System.Func<PokerTableHud>(() =>
+            {
+                // Each hud starts with the current ShowHud setting so it matches before any change
+                // event fires.
+                PokerTableHud hud = new PokerTableHud(table, dispatcher);
+                hud.IsVisible = WpfSettingsManager.Default.Miscellaneous.ShowHud;
+                return hud;
+            }));
         }
     }
 }

@@ -16,11 +16,9 @@ using System.Windows.Media.Animation;
 using System.Windows.Navigation;
 using GarsaLix.Configuration;
 using GarsaLix.Notices;
-using GarsaLix.Sounds;
 using GarsaLix.Wpf.Configuration;
 using GarsaLix.Wpf.Linq;
 using GarsaLix.Wpf.Feedback;
-using Microsoft.Contracts;
 
 namespace GarsaLix.Wpf
 {
@@ -81,13 +79,14 @@ namespace GarsaLix.Wpf
 			{
 				// do we have a welcome sound?
 				SoundFileElementCollection winSounds = HHSettingsManager.Default.Sounds.WinSoundFiles;
-				// Only the first configured win sound is preloaded; an empty list simply skips it,
+				// Only the first configured win sound is played; an empty list simply skips it,
 				// and a bad path is swallowed by the catch below.
 				if (winSounds.Count > 0)
 				{
 					SoundFileElement element = winSounds[0];
 					string winSoundFilename = element.Path;
 					this._player.Open(new Uri(winSoundFilename));
+					this._player.Play();
 				}
 			}
 			catch (Exception)
@@ -264,10 +263,19 @@ namespace GarsaLix.Wpf
 		readonly System.Collections.Generic.Queue<Notice> noticeQueue
 			= new System.Collections.Generic.Queue<Notice>();
 
+		/// <summary>
+		/// The text of each queued notice's message. The message is a Run owned by the thread
+		/// that added the notice, so it is read there and the UI thread shows only this text.
+		/// </summary>
+		readonly Dictionary<Notice, string> noticeTexts = new Dictionary<Notice, string>();
+
 		void EnqueueNotice(Notice notice)
 		{
+			Inline message = notice.Message;
+			string text = (message != null) ? new TextRange(message.ContentStart, message.ContentEnd).Text : null;
 			lock (noticeQueue)
 			{
+				noticeTexts[notice] = text;
 				noticeQueue.Enqueue(notice);
 			}
 			ProcessNoticeQueue();
@@ -329,19 +337,28 @@ namespace GarsaLix.Wpf
 			notice.Close();
 			lock (noticeQueue)
 			{
+				noticeTexts.Remove(notice);
 				activeNotice = null;
 			}
 			ProcessNoticeQueue();
 		}
 
+		string GetNoticeText(Notice notice)
+		{
+			lock (noticeQueue)
+			{
+				return noticeTexts[notice];
+			}
+		}
+
 		void ProcessAlert(AlertNotice notice)
 		{
-			MessageBox.Show(this, new TextRange(notice.Message.ContentStart, notice.Message.ContentEnd).Text, "GarsaLix", MessageBoxButton.OK, notice.Image);
+			MessageBox.Show(this, GetNoticeText(notice), "GarsaLix", MessageBoxButton.OK, notice.Image);
 		}
 
 		void ProcessYesNoChoiceNotice(YesNoChoiceNotice notice)
 		{
-			MessageBoxResult result = MessageBox.Show(this, new TextRange(notice.Message.ContentStart, notice.Message.ContentEnd).Text, "GarsaLix", MessageBoxButton.YesNo, MessageBoxImage.Question);
+			MessageBoxResult result = MessageBox.Show(this, GetNoticeText(notice), "GarsaLix", MessageBoxButton.YesNo, MessageBoxImage.Question);
 
 			switch (result)
 			{
@@ -364,7 +381,7 @@ namespace GarsaLix.Wpf
 
 		void ProcessYesNoCancelChoiceNotice(YesNoCancelChoiceNotice notice)
 		{
-			MessageBoxResult result = MessageBox.Show(this, new TextRange(notice.Message.ContentStart, notice.Message.ContentEnd).Text, "GarsaLix", MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
+			MessageBoxResult result = MessageBox.Show(this, GetNoticeText(notice), "GarsaLix", MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
 
 			switch (result)
 			{
@@ -427,6 +444,36 @@ namespace GarsaLix.Wpf
 			{
 				_history.ForceClose();
 			}
+		}
+
+		private void DeckCard_Click(object sender, RoutedEventArgs e)
+		{
+			var deckCard = (DeckCard)((FrameworkElement)sender).DataContext;
+			if (HH.CanDealCard())
+			{
+				HH.DealCard(deckCard.Card);
+			}
+		}
+
+		private void DealtCard_Click(object sender, RoutedEventArgs e)
+		{
+			var card = ((FrameworkElement)sender).DataContext as Card;
+			if (HH.CanUndealCard(card))
+			{
+				HH.UndealCard(card);
+			}
+		}
+
+		private void Reset_Click(object sender, RoutedEventArgs e)
+		{
+			HH.ResetGame();
+		}
+
+		private void Feedback_Click(object sender, RoutedEventArgs e)
+		{
+			var feedback = new FeedbackWindow();
+			feedback.Owner = this;
+			feedback.ShowDialog();
 		}
 
 		private void InspectionCommands_ShowInspector_CanExecute(object sender, CanExecuteRoutedEventArgs e)

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
-using GarsaLix.Wpf.Bindings;
 using GarsaLix.Wpf.Configuration;
 using GarsaLix.Wpf.Linq;
 

@@ -12,9 +12,7 @@ using System.Windows.Threading;
 using GarsaLix.Collections;
 using GarsaLix.Integration;
 using GarsaLix.Linq;
-using GarsaLix.Properties;
 using GarsaLix.Wpf.Configuration;
-using Settings = GarsaLix.Properties.Settings;
 
   #endregion
 
@@ -53,6 +51,8 @@ using Settings = GarsaLix.Properties.Settings;
       // Set last so _labels exists before IsEnabled can attach labels; _handle is still zero here,
       // so the rehook branch is skipped.
       Handle = table.Handle;
+
+      table.PropertyChanged += Table_PropertyChanged;
     }
 
     #endregion
@@ -67,14 +67,17 @@ using Settings = GarsaLix.Properties.Settings;
       {
         if (_handle != value)
         {
-          if (_handle != IntPtr.Zero && value != IntPtr.Zero)
+          var previous = _handle;
+
+          _handle = value;
+
+          // Labels showing on the previous window move to the new one.
+          if (previous != IntPtr.Zero && value != IntPtr.Zero && _isVisible)
           {
             Unhook();
 
             Hook();
           }
-
-          _handle = value;
 
           // A zero handle disables the HUD, which detaches the labels if they are visible.
           IsEnabled = (value != IntPtr.Zero);
@@ -146,9 +149,10 @@ using Settings = GarsaLix.Properties.Settings;
 
     private void Table_PropertyChanged(object sender, PropertyChangedEventArgs e)
     {
+      // Raised on the table's thread; the labels belong to the dispatcher's.
       if (e.PropertyName == "Handle")
       {
-        Handle = _table.Handle;
+        _dispatcher.BeginInvoke(new Action(() => Handle = _table.Handle));
       }
     }
 

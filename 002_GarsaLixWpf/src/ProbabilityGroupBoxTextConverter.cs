@@ -10,7 +10,7 @@ namespace GarsaLix.Wpf {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) {
             ProbabilityDisplayChoice? choice = value as ProbabilityDisplayChoice?;
             // Any value other than Odds, including null or a non-enum, shows "Probability".
-            return (choice ?? ProbabilityDisplayChoice.Probability) == ProbabilityDisplayChoice.Probability
+            return (choice ?? ProbabilityDisplayChoice.Percentage) == ProbabilityDisplayChoice.Percentage
                 ? "Probability"
                 : "Odds";
         }

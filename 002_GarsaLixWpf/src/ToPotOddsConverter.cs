@@ -21,7 +21,7 @@ namespace GarsaLix.Wpf {
             if (values.Length != 3) { throw new ArgumentException("values must have 3 items"); }
 
             // Get display options
-            ProbabilityDisplayChoice d = values[2] as ProbabilityDisplayChoice? ?? ProbabilityDisplayChoice.Probability;
+            ProbabilityDisplayChoice d = values[2] as ProbabilityDisplayChoice? ?? ProbabilityDisplayChoice.Percentage;
 
             // Parse values
             if ( ( values.All(v => ( v != null && v != DependencyProperty.UnsetValue) ) )) {
@@ -37,7 +37,7 @@ namespace GarsaLix.Wpf {
                     // 2.50 gives 250 chances out of 1250, so 20%.
                     var potOdds = new Probability((int)(bet * 100), (int)((bet + pot) * 100));
                     switch (d) {
-                        case ProbabilityDisplayChoice.Probability:
+                        case ProbabilityDisplayChoice.Percentage:
                             return potOdds.ToString("P1", culture);
                         case ProbabilityDisplayChoice.Odds:
                             return potOdds.ToString("ON1", culture);
@@ -49,7 +49,7 @@ namespace GarsaLix.Wpf {
 
             // We've been given bad arguments
             switch (d) {
-                case ProbabilityDisplayChoice.Probability:
+                case ProbabilityDisplayChoice.Percentage:
                     return "PotProb";
                 case ProbabilityDisplayChoice.Odds:
                     return "PotOdds";

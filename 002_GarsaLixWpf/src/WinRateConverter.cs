@@ -97,9 +97,9 @@ namespace GarsaLix.Wpf
 				Brush mediumColor = values[3].GetColor();
 				Brush highColor = values[4].GetColor();
 
-				// Each street takes two thresholds starting at index 6, so the formula assumes
-				// Flop is 0, Turn 1 and River 2; for the Turn that gives indexes 8 and 9.
-				int offset = 6 + ((int)streetState * 2);
+				// Each street takes two thresholds starting at index 6, counted from the Flop; for
+				// the Turn that gives indexes 8 and 9.
+				int offset = 6 + (((int)streetState - (int)StreetState.Flop) * 2);
 				int range1 = (int)values[offset];
 				int range2 = (int)values[offset + 1];
 

@@ -7,7 +7,6 @@ using System.Linq;
 
 using GarsaLix.Configuration;
 using GarsaLix.Integration;
-using GarsaLix.Models;
 
 namespace GarsaLix.Wpf.Configuration
 {
@@ -15,7 +14,7 @@ namespace GarsaLix.Wpf.Configuration
     /// Every threshold is read from and written straight to the configuration section, so the
     /// section holds the only copy of each value.
     /// </summary>
-    public class EquityRatingOptions
+    public class EquityRatingOptions : INotifyPropertyChanged
     {
         public EquityRatingOptions(EquityRankingsSection ratingColorSection)
         {

@@ -12,7 +12,7 @@ namespace GarsaLix.Wpf.Configuration
 	/// <summary>
 	/// Wraps a HandRankingsSection without copying it.
 	/// </summary>
-	public class StatisticsColorsOptions
+	public class StatisticsColorsOptions : INotifyPropertyChanged
 	{
 		public StatisticsColorsOptions(HandRankingsSection ratingColorSection)
 		{

@@ -7,16 +7,10 @@ using System.Linq;
 using System.Reflection;
 using System.Windows;
 using GarsaLix;
-using GarsaLix.Calculations;
 using GarsaLix.Collections;
 using GarsaLix.Configuration;
-using GarsaLix.Content;
 using GarsaLix.Linq;
 using GarsaLix.Licensing;
-using GarsaLix.Properties;
-using GarsaLix.Wpf.Controls;
-using GarsaLix.Wpf.Texturing;
-using GarsaLix.Wpf.Themes;
 using Microsoft.Win32;
 
 namespace GarsaLix.Wpf.Configuration

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
-using GarsaLix.Linq;
 
 namespace GarsaLix.Wpf.Feedback
 {

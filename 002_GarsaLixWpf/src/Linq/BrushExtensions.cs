@@ -3,13 +3,13 @@ using System.Windows.Media;
 
 namespace GarsaLix.Wpf.Linq
 {
-    public class BrushExtensions
+    public static class BrushExtensions
     {
         /// <summary>
         /// A Brush is returned unchanged and a string is parsed as a color. Any other value,
         /// including null, gives Transparent.
         /// </summary>
-        public static Brush GetColor(object value)
+        public static Brush GetColor(this object value)
         {
             Brush b = value as Brush;
             string text = value as string;

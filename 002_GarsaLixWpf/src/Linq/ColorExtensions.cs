@@ -7,7 +7,7 @@ namespace GarsaLix.Wpf.Linq {
         /// <summary>
         /// Throws FormatException when the text is neither a Colors property name nor a hex value.
         /// </summary>
-        public static Color GetColor(string color) {
+        public static Color GetColor(this string color) {
             Color outColor;
 
             if (TryGetColor(color, out outColor)) {

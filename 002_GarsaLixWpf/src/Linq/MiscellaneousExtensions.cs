@@ -1,4 +1,3 @@
-using Microsoft.Contracts;
 
 namespace GarsaLix.Wpf.Linq
 {

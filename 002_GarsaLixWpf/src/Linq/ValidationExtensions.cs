@@ -4,7 +4,7 @@ namespace GarsaLix.Wpf.Linq
 
     public static class ValidationExtensions
     {
-        public static bool IsValidEmail(string email)
+        public static bool IsValidEmail(this string email)
         {
             return email != null && emailRegex.IsMatch(email);
         }

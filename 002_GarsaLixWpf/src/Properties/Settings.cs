@@ -1,6 +1,4 @@
-using GarsaLix.Properties;
 using System.Configuration;
-using GarsaLix.Text;
 
 namespace GarsaLix.Wpf.Properties
 {

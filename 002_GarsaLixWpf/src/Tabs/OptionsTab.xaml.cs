@@ -2,7 +2,6 @@
 
 using System.Windows;
 using System.Windows.Controls;
-using GarsaLix.Range;
 using GarsaLix.Wpf.Configuration;
 
 #endregion

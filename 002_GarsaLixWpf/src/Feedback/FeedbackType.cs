@@ -1,0 +1,8 @@
+namespace GarsaLix.Wpf.Feedback
+{
+    public enum FeedbackType
+    {
+        Unspecified,
+        Exception,
+    }
+}
