@@ -1,0 +1,25 @@
+using System.Globalization;
+using GarsaLix.Wpf;
+using Xunit;
+
+namespace GarsaLix.Tests.Wpf
+{
+    // The HUD label's text is HudDisplayConverter's format through these two formatters.
+    public class HudFormatTests
+    {
+        private const string HudFormat = "{0:12}: ({1:N0}) {2:P0}/{3:P0}/{4:N1}/{5:P0}";
+
+        [Fact]
+        public void HudTextTruncatesTheNameAndShowsRatesAsPercentages()
+        {
+            var formatter = new StringTruncationFormatter(new PercentageFormatter(CultureInfo.InvariantCulture));
+
+            string text = string.Format(formatter, HudFormat, "Bartholomew_the_Great", 1234, 0.25f, 0.18f, 2.5f, 0.4f);
+            Assert.Equal("Bartholomew_: (1,234) 25/18/2.5/40", text);
+
+            // A player with no hands yet has no rates.
+            text = string.Format(formatter, HudFormat, "Bob", 0, null, null, null, null);
+            Assert.Equal("Bob: (0) ///", text);
+        }
+    }
+}
