@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using GarsaLix.Wpf.Feedback;
 using Xunit;
 
@@ -25,10 +26,18 @@ namespace GarsaLix.Tests.Wpf
             };
         }
 
+        // The windows' constructor is internal; reflection keeps Mono from reading the exe's
+        // friend attributes, which name WPF types it lacks.
+        private static FeedbackReport NewReport(FeedbackMessage message)
+        {
+            return (FeedbackReport)Activator.CreateInstance(typeof(FeedbackReport),
+                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { message }, null);
+        }
+
         [Fact]
         public void ErrorReportDescribesTheExceptionAndIsSaved()
         {
-            var report = new FeedbackReport(ExceptionMessage());
+            var report = NewReport(ExceptionMessage());
 
             string text = report.MachineInformation;
             Assert.Contains("ExceptionType=System.InvalidOperationException", text);
@@ -55,7 +64,7 @@ namespace GarsaLix.Tests.Wpf
         [Fact]
         public void OnlyABadEmailIsAnError()
         {
-            var report = new FeedbackReport(ExceptionMessage());
+            var report = NewReport(ExceptionMessage());
 
             Assert.Null(report["UserEmail"]);
             report.UserEmail = "  player@example.com ";

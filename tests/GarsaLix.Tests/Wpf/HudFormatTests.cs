@@ -1,4 +1,6 @@
+using System;
 using System.Globalization;
+using System.Reflection;
 using GarsaLix.Wpf;
 using Xunit;
 
@@ -12,7 +14,11 @@ namespace GarsaLix.Tests.Wpf
         [Fact]
         public void HudTextTruncatesTheNameAndShowsRatesAsPercentages()
         {
-            var formatter = new StringTruncationFormatter(new PercentageFormatter(CultureInfo.InvariantCulture));
+            // PercentageFormatter is internal to the exe.
+            var percentages = (IFormatProvider)Activator.CreateInstance(
+                typeof(StringTruncationFormatter).Assembly.GetType("GarsaLix.Wpf.PercentageFormatter"),
+                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { CultureInfo.InvariantCulture }, null);
+            var formatter = new StringTruncationFormatter(percentages);
 
             string text = string.Format(formatter, HudFormat, "Bartholomew_the_Great", 1234, 0.25f, 0.18f, 2.5f, 0.4f);
             Assert.Equal("Bartholomew_: (1,234) 25/18/2.5/40", text);
