@@ -8,7 +8,6 @@ using Xunit;
 namespace GarsaLix.Tests.DataAccess
 {
     // All tests share the program's per-user HH.db3, so each one uses its own hand ids and names.
-    [Collection("Database")]
     public class NHibernateDataProviderTests
     {
         private const int Site = 1;

@@ -7,7 +7,6 @@ using Xunit;
 namespace GarsaLix.Tests.Integration
 {
     // Uses the program's per-user HH.db3, with names of its own.
-    [Collection("Database")]
     public class PlayerProfileTests
     {
         const int Site = 1;
