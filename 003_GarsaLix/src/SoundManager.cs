@@ -19,10 +19,11 @@ namespace GarsaLix
 
 		private PokerCalculator _Calculator;
 		/// <summary>
-		/// Allows at most one pocket or river sound per street state. Every State change clears it,
-		/// and win sounds ignore it.
+		/// The street state whose pocket or river sound has played: at most one per street state.
+		/// A State change clears it unless the sound already played for the new state (the
+		/// simulation can publish before the State notification arrives); win sounds ignore it.
 		/// </summary>
-		private bool _soundPlayedForState;
+		private StreetState? _soundPlayedForState;
 		private SoundsSection _SoundSettings;
 		private PokerTable _Table;
 
@@ -127,7 +128,7 @@ namespace GarsaLix
 
 		private void OnPocketRankChanged()
 		{
-			if (!_soundPlayedForState && Calculator.State == StreetState.Pocket)
+			if (_soundPlayedForState == null && Calculator.State == StreetState.Pocket)
 				if (_SoundSettings.SoundPocketIsEnabled)
 				{
 					Rank? rank = this.Calculator.PocketRank;
@@ -135,7 +136,7 @@ namespace GarsaLix
 					// The minimum is scaled against 169.
 					if (rank?.CompareTo(new Rank(_SoundSettings.SoundPocketRanksMinimum, 169)) >= 0)
 					{
-						_soundPlayedForState = true;
+						_soundPlayedForState = StreetState.Pocket;
 						OnPlaySound(_SoundSettings.PocketSoundFiles.Cast<SoundFileElement>());
 					}
 				}
@@ -146,7 +147,8 @@ namespace GarsaLix
 		{
 			// Clear the flag before re-checking, so the new state can play once even if rank or
 			// equity did not change.
-			_soundPlayedForState = false;
+			if (_soundPlayedForState != Calculator.State)
+				_soundPlayedForState = null;
 			OnPocketRankChanged();
 			OnEquityChanged();
 		}
@@ -161,7 +163,7 @@ namespace GarsaLix
 
 		private void OnEquityChanged()
 		{
-			if (!_soundPlayedForState && _SoundSettings.SoundRiverIsEnabled)
+			if (_soundPlayedForState == null && _SoundSettings.SoundRiverIsEnabled)
 				if (Calculator.State == StreetState.River)
 				{
 					Probability? equity = Calculator.Statistics.Equity;
@@ -169,7 +171,7 @@ namespace GarsaLix
 					// against 75/100.
 					if (equity?.CompareTo(new Probability(_SoundSettings.SoundRiverMinimum, 100)) >= 0)
 					{
-						_soundPlayedForState = true;
+						_soundPlayedForState = StreetState.River;
 						OnPlaySound(_SoundSettings.RiverSoundFiles.Cast<SoundFileElement>());
 					}
 				}
