@@ -339,7 +339,7 @@ namespace GarsaLix.Integration.PokerStars
                                             {
                                                 // Raises after the third are added together in Fb
                                                 // instead of overwriting.
-                                                streetAction.Fb += raise;
+                                                streetAction.Fb = (streetAction.Fb ?? 0) + raise;
                                             }
                                         }
 
@@ -435,7 +435,7 @@ namespace GarsaLix.Integration.PokerStars
             }
             else if (countRaise > 3)
             {
-                streetAction.Call4b += callamt;
+                streetAction.Call4b = (streetAction.Call4b ?? 0) + callamt;
             }
         }
 

@@ -136,12 +136,17 @@ namespace GarsaLix.Tests.PokerStars
             Assert.Empty(PokerStarsSite.Provider.GetPlayerHands(Name("hero"), PokerStarsNetwork.PokerStarsId, 0));
         }
 
+        // Preflop here goes on to a 4-bet and its call, which are added up in Fb and Call4b.
         [Fact]
-        public void ARealMoneyHandIsReadWithItsCurrency()
+        public void ARealMoneyHandIsReadWithItsCurrencyAndEveryRaiseLevel()
         {
             var table = _site.OpenTable("Beta - $10/$20 USD - No Limit Hold'em - Logged In As " + Name("hero"));
             long id = PokerStarsSite.NewId();
-            string[] hand = Hand(id, "$");
+            var lines = Hand(id, "$").ToList();
+            int call = lines.IndexOf(Name("bob") + ": calls $50");
+            lines.RemoveAt(call);
+            lines.InsertRange(call, new[] { Name("bob") + ": raises $120 to $180", Name("hero") + ": raises $300 to $480", Name("bob") + ": calls $300" });
+            string[] hand = lines.ToArray();
             string path = _site.Write("HH20091011 Beta - $10-$20 - USD No Limit Hold'em.txt", hand);
 
             table.ParsePS(path, hand);
@@ -150,6 +155,10 @@ namespace GarsaLix.Tests.PokerStars
             Assert.Equal(1540f, hero.Wonamt);
             Assert.Equal(2000f, hero.Stacksize);
             Assert.Equal(60f, hero.Actions[0].Raise);
+            Assert.Equal(480f, hero.Actions[0].Fb);
+            Player bob = Stored(Name("bob"), id, 0);
+            Assert.Equal(180f, bob.Actions[0].Tb);
+            Assert.Equal(300f, bob.Actions[0].Call4b);
             var stored = PokerStarsSite.Provider.GetById<HandId, GarsaLix.DataTransfer.Hand>(new HandId(PokerStarsNetwork.PokerStarsId, id));
             Assert.Equal(20f, stored.Bb);
             Assert.Equal(1560f, stored.Totalpot);
