@@ -26,5 +26,13 @@ namespace GarsaLix.Tests.PokerStars
 
             Assert.False(PokerStarsDealer.IsRealMoney("Beta - 10/20 Play Money - No Limit Hold'em - Logged In As hero"));
         }
+
+        // WrapProcess knows the client by this name and swallows a missing resource, which would
+        // show only as no PokerStars room ever (the process side itself is Win32).
+        [Fact]
+        public void TheClientsProcessNameIsAnEmbeddedResource()
+        {
+            Assert.Equal("PokerStars", GarsaLix.Integration.PokerStars.Properties.Resources.ps);
+        }
     }
 }
