@@ -153,6 +153,12 @@ namespace GarsaLix.Integration.FullTilt
                     }
                     else if (FullTiltHistory.TryParsePlayerInfo(line, out seat, out playerName, out amount))
                     {
+                        // As at PokerStars, a ring-game seat sitting out takes no part in the hand.
+                        if (tourney == null && line.Contains("is sitting out"))
+                        {
+                            continue;
+                        }
+
                         Player player = CreatePlayer(hand, playerName, seat, amount);
                         handAggregate.PlayersHand.Add(playerName, player);
                         players.Add(player, GetOrCreatePlayerProfile(handAggregate, player));

@@ -21,6 +21,7 @@ namespace GarsaLix.Tests.FullTilt
                 "Full Tilt Poker Game #" + id + ": " + table + " - " + blinds + " - No Limit Hold'em - 20:12:13 ET - 2010/01/02",
                 "Seat 1: " + hero + " (5,000)",
                 "Seat 2: " + bob + " (4,850)",
+                "Seat 3: s" + id + " (2,000), is sitting out",
                 "Seat 4: " + carol + " (5,200)",
                 bob + " posts the small blind of 25",
                 carol + " posts the big blind of 50",
@@ -84,7 +85,9 @@ namespace GarsaLix.Tests.FullTilt
 
                 Assert.Null(FullTiltFixture.Provider.GetById<HandId, Hand>(new HandId(FullTiltNetwork.FTP_ID, first)));
                 Hand hand = FullTiltFixture.Provider.GetById<HandId, Hand>(new HandId(FullTiltNetwork.FTP_ID, last));
+                // The seat sitting out takes no part.
                 Assert.Equal(3, hand.Numplayers);
+                Assert.Empty(FullTiltFixture.Provider.GetPlayerHands("s" + last, FullTiltNetwork.FTP_ID, PlayNoLimitRing));
                 Assert.Equal(PlayNoLimitRing, hand.Limittype);
                 Assert.Equal(50f, hand.Bb);
                 Assert.Equal(1325f, hand.Totalpot);
