@@ -41,7 +41,8 @@ namespace GarsaLix.Tests.FullTilt
                     Assert.Equal(new[] { "ah", "kd", "2c", "7d", "js", "9h", "kc" }, new[] {
                         dealt.PocketCard1.Id, dealt.PocketCard2.Id, dealt.CommunityCard1.Id, dealt.CommunityCard2.Id,
                         dealt.CommunityCard3.Id, dealt.TurnCard.Id, dealt.RiverCard.Id });
-                    // Opponents in the hand at the flop; the user's own fold is not counted.
+                    // Everyone seen in the hand but the user, counted at the flop; the user's own
+                    // fold (on the turn) is not counted.
                     Assert.Equal(4, calc.NumberOfOpponents);
                     Assert.Equal(2, calc.Folds.PocketFolds);
                     Assert.Equal(1, calc.Folds.FlopFolds);
