@@ -58,19 +58,6 @@ namespace GarsaLix.Wpf.Configuration
             }
         }
 
-        public bool UseCurrentSession
-        {
-            get { return _section.UseCurrentSession; }
-            set
-            {
-                if (_section.UseCurrentSession != value)
-                {
-                    _section.UseCurrentSession = value;
-                    OnPropertyChanged("UseCurrentSession");
-                }
-            }
-        }
-
         public String WindowBackgroundColor
         {
             get { return _section.WindowBackgroundColor; }
