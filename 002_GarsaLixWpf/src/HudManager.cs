@@ -38,24 +38,20 @@ namespace GarsaLix.Wpf
         {
             // Tables are gathered from every room of every network, whether enabled or not.
             var tables = manager.Networks.Flatten(n => n.Rooms).Flatten(r => r.Tables);
+            // Tables arrive on the plug-ins' threads; each hud is made and shown on the dispatcher's.
             // A closed table's hud is hidden, which detaches its labels.
             this._huds = tables.Wrap(
-                t => CreatePokerTableHud(t, dispatcher),
+                t => (PokerTableHud)dispatcher.Invoke(new System.Func<PokerTableHud>(() => CreatePokerTableHud(t, dispatcher))),
                 h => dispatcher.BeginInvoke(new System.Action(() => h.IsVisible = false)));
         }
 
         private static PokerTableHud CreatePokerTableHud(PokerTable table, Dispatcher dispatcher)
         {
-            // Tables arrive on the plug-ins' threads; the hud and its labels are made and shown on
-            // the dispatcher's.
-            return (PokerTableHud)dispatcher.Invoke(new System.Func<PokerTableHud>(() =>
-            {
-                // Each hud starts with the current ShowHud setting so it matches before any change
-                // event fires.
-                PokerTableHud hud = new PokerTableHud(table, dispatcher);
-                hud.IsVisible = WpfSettingsManager.Default.Miscellaneous.ShowHud;
-                return hud;
-            }));
+            // Each hud starts with the current ShowHud setting so it matches before any change
+            // event fires.
+            PokerTableHud hud = new PokerTableHud(table, dispatcher);
+            hud.IsVisible = WpfSettingsManager.Default.Miscellaneous.ShowHud;
+            return hud;
         }
     }
 }
