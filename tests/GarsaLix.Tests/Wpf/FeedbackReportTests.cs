@@ -26,8 +26,7 @@ namespace GarsaLix.Tests.Wpf
             };
         }
 
-        // The windows' constructor is internal; reflection keeps Mono from reading the exe's
-        // friend attributes, which name WPF types it lacks.
+        // FeedbackReport's constructor is internal to the exe (the report windows call it).
         private static FeedbackReport NewReport(FeedbackMessage message)
         {
             return (FeedbackReport)Activator.CreateInstance(typeof(FeedbackReport),
