@@ -67,17 +67,16 @@ using GarsaLix.Wpf.Configuration;
       {
         if (_handle != value)
         {
-          var previous = _handle;
-
-          _handle = value;
-
-          // Labels showing on the previous window move to the new one.
-          if (previous != IntPtr.Zero && value != IntPtr.Zero && _isVisible)
+          if (_handle != IntPtr.Zero && value != IntPtr.Zero && _isVisible)
           {
             Unhook();
 
+            // Labels showing on the previous window move to the new one.
+            _handle = value;
             Hook();
           }
+
+          _handle = value;
 
           // A zero handle disables the HUD, which detaches the labels if they are visible.
           IsEnabled = (value != IntPtr.Zero);
