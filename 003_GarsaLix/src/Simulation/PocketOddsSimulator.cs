@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using GarsaLix.HoldemHand;
 using GarsaLix.Linq;
@@ -16,27 +15,17 @@ namespace GarsaLix.Simulation
         public readonly ulong mypocketmask;
         public readonly int pocketopp;
         private readonly int numopp;
-        private readonly int pocketfold;
         private readonly bool BBChecked;
 
         public PocketOddsSimulator(PokerCalculator calculator)
-            : this(calculator, PokerSimulation.DefaultCommunitySimulationCount)
-        {
-        }
-        public PocketOddsSimulator(PokerCalculator calculator, int numLoops)
-            : this(calculator, numLoops, PokerSimulation.DefaultSimulationUpdateInterval)
-        {
-        }
-        public PocketOddsSimulator(PokerCalculator calculator, int numLoops, TimeSpan updateInterval)
-            : base(StreetState.Pocket, numLoops, updateInterval, new ResultsTally(), calculator.Simulation)
+            : base(StreetState.Pocket, PokerSimulation.DefaultCommunitySimulationCount, PokerSimulation.DefaultSimulationUpdateInterval, new ResultsTally(), calculator.Simulation)
         {
             DealtCardView cards = calculator.Dealt;
             this.mypocketmask = StateMask.GetPocketMask(cards.PocketCard1, cards.PocketCard2);
             // As on the later streets, numopp is the last opponent's index and pocketopp the last
             // index still in after the pocket folds.
             this.numopp = calculator.NumberOfOpponents - 1;
-            this.pocketfold = calculator.Folds[StreetState.Pocket];
-            this.pocketopp = this.numopp - this.pocketfold;
+            this.pocketopp = this.numopp - calculator.Folds[StreetState.Pocket];
             this.BBChecked = calculator.BBNoOptionFold;
         }
         protected override void OnRun()
