@@ -120,16 +120,7 @@ namespace GarsaLix.HoldemHand
                     i++;
                     continue;
                 }
-                int rank;
-                if (hand[i] == '1' && i + 1 < hand.Length && hand[i + 1] == '0')
-                {
-                    rank = 8;
-                    i += 2;
-                }
-                else
-                {
-                    rank = RankChars.IndexOf(char.ToUpperInvariant(hand[i++]));
-                }
+                int rank = RankChars.IndexOf(char.ToUpperInvariant(hand[i++]));
                 int suit = i < hand.Length ? SuitChars.IndexOf(char.ToLowerInvariant(hand[i++])) : -1;
                 if (rank < 0 || suit < 0)
                     throw new ArgumentException("Not a card list: " + hand, "hand");
@@ -207,7 +198,7 @@ namespace GarsaLix.HoldemHand
             {
                 int p1 = TopRank[pairs];
                 int p2 = TopRank[pairs & ~(1 << p1)];
-                                return Make(HandTypes.TWO_PAIR, (uint)p1 << 16 | (uint)p2 << 12 | Kicker(ranks & ~(1 << p1) & ~(1 << p2)) << 8);
+                return Make(HandTypes.TWO_PAIR, (uint)p1 << 16 | (uint)p2 << 12 | Kicker(ranks & ~(1 << p1) & ~(1 << p2)) << 8);
             }
             if (pairs != 0)
             {
