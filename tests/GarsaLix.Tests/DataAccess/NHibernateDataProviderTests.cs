@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using GarsaLix.DataAccessLayer;
 using GarsaLix.DataTransfer;
+using GarsaLix.Tests.Calculator;
 using Xunit;
 
 namespace GarsaLix.Tests.DataAccess
@@ -17,6 +18,8 @@ namespace GarsaLix.Tests.DataAccess
 
         private static NHibernateDataProvider CreateProvider()
         {
+            // In the tests' own data folder, not the user's.
+            CalculatorTestEnvironment.Ensure();
             // The program's settings save creates this folder before the database is opened.
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)
                                      + @"\GarsaLix\GarsaLix Calculator\");
@@ -119,8 +122,12 @@ namespace GarsaLix.Tests.DataAccess
             Provider.SaveHandAggregate(PlayedHand(hero, villain, NoLimit));
             Provider.SaveHandAggregate(PlayedHand(villain, hero, NoLimit));
 
+            // The session-only setting outlives new profiles, and leaves their stored hands out.
+            ProfilingStatistics.SetCurrent = true;
             ProfilingStatistics stats = new ProfilingStatistics(Provider.GetPlayerHands(hero, Site, NoLimit));
-            ProfilingStatistics.SetCurrent = false; // stored and session hands together, the default setting
+            Assert.True(ProfilingStatistics.SetCurrent);
+            Assert.Equal(0, stats.HandCount);
+            ProfilingStatistics.SetCurrent = false; // stored and session hands together
 
             // Hand 1: raise, bet, bet, call, won at showdown. Hand 2: call preflop, fold the flop.
             Assert.Equal(2, stats.HandCount);

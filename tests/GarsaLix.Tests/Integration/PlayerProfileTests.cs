@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using GarsaLix.DataAccessLayer;
 using GarsaLix.DataTransfer;
+using GarsaLix.Tests.Calculator;
 using Xunit;
 
 namespace GarsaLix.Tests.Integration
@@ -20,6 +21,8 @@ namespace GarsaLix.Tests.Integration
 
         static NHibernateDataProvider CreateProvider()
         {
+            // In the tests' own data folder, not the user's.
+            CalculatorTestEnvironment.Ensure();
             // The program's settings save creates this folder before the database is opened.
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)
                                      + @"\GarsaLix\GarsaLix Calculator\");
