@@ -125,9 +125,11 @@ namespace GarsaLix.Tests.DataAccess
             // The session-only setting outlives new profiles, and leaves their stored hands out.
             ProfilingStatistics.SetCurrent = true;
             ProfilingStatistics stats = new ProfilingStatistics(Provider.GetPlayerHands(hero, Site, NoLimit));
-            Assert.True(ProfilingStatistics.SetCurrent);
-            Assert.Equal(0, stats.HandCount);
+            bool kept = ProfilingStatistics.SetCurrent;
+            int sessionHands = stats.HandCount;
             ProfilingStatistics.SetCurrent = false; // stored and session hands together
+            Assert.True(kept);
+            Assert.Equal(0, sessionHands);
 
             // Hand 1: raise, bet, bet, call, won at showdown. Hand 2: call preflop, fold the flop.
             Assert.Equal(2, stats.HandCount);
