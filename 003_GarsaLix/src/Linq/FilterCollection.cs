@@ -7,7 +7,8 @@ namespace GarsaLix.Linq {
 
 	/// <summary>
 	/// A live view of the source's items that pass the predicate, in the source's order. Every
-	/// source change brings the view in line with the source with the fewest moves.
+	/// source change brings the view in line with the source, removing, inserting and moving items
+	/// in place.
 	/// </summary>
 	internal class FilterCollection<T> : BlockingObservableCollection<T> {
 		private readonly BlockingReadOnlyObservableCollection<T> _source;
