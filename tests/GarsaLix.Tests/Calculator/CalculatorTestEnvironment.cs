@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using GarsaLix.DataAccessLayer;
 using Xunit;
 
 namespace GarsaLix.Tests.Calculator
@@ -32,6 +33,16 @@ namespace GarsaLix.Tests.Calculator
         public static void Ensure()
         {
             Assert.NotNull(DataHome);
+        }
+
+        /// <summary>
+        /// The program's database (HH.db3) in the tests' own data folder, whose "GarsaLix Calculator"
+        /// folder exists as the program's settings save leaves it.
+        /// </summary>
+        public static NHibernateDataProvider CreateProvider()
+        {
+            Ensure();
+            return new NHibernateDataProvider();
         }
 
         /// <summary>

@@ -14,17 +14,8 @@ namespace GarsaLix.Tests.DataAccess
         private const int Site = 1;
         private const int NoLimit = 0;
         private static readonly Random Rng = new Random();
-        private static readonly NHibernateDataProvider Provider = CreateProvider();
+        private static readonly NHibernateDataProvider Provider = CalculatorTestEnvironment.CreateProvider();
 
-        private static NHibernateDataProvider CreateProvider()
-        {
-            // In the tests' own data folder, not the user's.
-            CalculatorTestEnvironment.Ensure();
-            // The program's settings save creates this folder before the database is opened.
-            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)
-                                     + @"\GarsaLix\GarsaLix Calculator\");
-            return new NHibernateDataProvider();
-        }
 
         private static long NewId()
         {

@@ -10,6 +10,7 @@ using System.Threading;
 using GarsaLix.DataAccessLayer;
 using GarsaLix.Integration;
 using GarsaLix.Integration.FullTilt;
+using GarsaLix.Tests.Calculator;
 using Xunit;
 
 namespace GarsaLix.Tests.FullTilt
@@ -21,7 +22,7 @@ namespace GarsaLix.Tests.FullTilt
     internal sealed class FullTiltFixture : IDisposable
     {
         private static readonly Random Rng = new Random();
-        public static readonly NHibernateDataProvider Provider = CreateProvider();
+        public static readonly NHibernateDataProvider Provider = CalculatorTestEnvironment.CreateProvider();
 
         public readonly FullTiltNetwork Network;
         public readonly FullTiltPokerRoom Room;
@@ -50,12 +51,6 @@ namespace GarsaLix.Tests.FullTilt
             Directory.CreateDirectory(Folder);
         }
 
-        private static NHibernateDataProvider CreateProvider()
-        {
-            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)
-                                     + @"\GarsaLix\GarsaLix Calculator\");
-            return new NHibernateDataProvider();
-        }
 
         public static long NewId()
         {

@@ -19,15 +19,6 @@ namespace GarsaLix.Tests.Integration
             lock (Rng) return Rng.Next() * 1000L + Rng.Next(1000);
         }
 
-        static NHibernateDataProvider CreateProvider()
-        {
-            // In the tests' own data folder, not the user's.
-            CalculatorTestEnvironment.Ensure();
-            // The program's settings save creates this folder before the database is opened.
-            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)
-                                     + @"\GarsaLix\GarsaLix Calculator\");
-            return new NHibernateDataProvider();
-        }
 
         // name raises preflop and folds the flop; a second player calls and wins.
         static HandAggregate Hand(string name, int limitType, out Player player)
@@ -54,7 +45,7 @@ namespace GarsaLix.Tests.Integration
         [Fact]
         public void AProfileIsBuiltFromStoredHandsOncePerPlayerSiteAndLimit()
         {
-            var provider = CreateProvider();
+            var provider = CalculatorTestEnvironment.CreateProvider();
             string name = "p" + NewId();
             Player player;
             provider.SaveHandAggregate(Hand(name, NoLimit, out player));
@@ -84,7 +75,7 @@ namespace GarsaLix.Tests.Integration
         [Fact]
         public void ThePlayerLoggedInAtATableGetsNoStoredHands()
         {
-            var provider = CreateProvider();
+            var provider = CalculatorTestEnvironment.CreateProvider();
             string name = "p" + NewId();
             Player player;
             provider.SaveHandAggregate(Hand(name, NoLimit, out player));

@@ -10,6 +10,7 @@ using System.Text;
 using GarsaLix.DataAccessLayer;
 using GarsaLix.Integration;
 using GarsaLix.Integration.PokerStars;
+using GarsaLix.Tests.Calculator;
 
 namespace GarsaLix.Tests.PokerStars
 {
@@ -19,7 +20,7 @@ namespace GarsaLix.Tests.PokerStars
     sealed class PokerStarsSite : IDisposable
     {
         static readonly Random Rng = new Random();
-        public static readonly NHibernateDataProvider Provider = CreateProvider();
+        public static readonly NHibernateDataProvider Provider = CalculatorTestEnvironment.CreateProvider();
 
         public readonly PokerNetworkManager Manager = new PokerNetworkManager();
         public readonly PokerStarsNetwork Network = new PokerStarsNetwork();
@@ -27,13 +28,6 @@ namespace GarsaLix.Tests.PokerStars
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "ps" + NewId());
         readonly CompositionContainer _container = new CompositionContainer();
 
-        static NHibernateDataProvider CreateProvider()
-        {
-            // The program's settings save creates this folder before the database is opened.
-            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)
-                                     + @"\GarsaLix\GarsaLix Calculator\");
-            return new NHibernateDataProvider();
-        }
 
         public static long NewId()
         {
